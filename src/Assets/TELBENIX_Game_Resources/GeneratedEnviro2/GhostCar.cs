@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class GE_GhostCar : MonoBehaviour {
+
+	void Start () {
+	}
+	
+	void Update () {
+	
+	}
+	
+}
