@@ -12,6 +12,9 @@ public partial class GameEngine : CoreSystem
 		medium,
 		low
 	}
+	public const int HIGH_PERFORMANCE = (int)performanceID.full;
+	public const int MED_PERFORMANCE = (int)performanceID.medium;
+	public const int LOW_PERFORMANCE = (int)performanceID.low;
 
 	public enum terrainType
 	{

@@ -201,7 +201,7 @@ public partial class GameEngine : CoreSystem {
 		//check if coins collected count towards a mission
 		foreach (Mission m in openMissions)
 		{
-			if ((int)m.type == (int)Mission.type_enum.collectCoins )
+			if ((int)m.type == (int)Mission.eType.collectCoins )
 				m.CheckConditionCollectedCoins();
 		}
 	}
@@ -290,7 +290,7 @@ public partial class GameEngine : CoreSystem {
 		//      if you forget to do this you will have some "open" missions that will not register as valid for other triggers.
 		for (int j=0; j < 3; j++)
 		{
-			if( Missions.missionsCurrent[j].typeCompleteState == Mission.typeCompleted_enum.stillOpen )	openMissions.Add( Missions.missionsCurrent[j] );
+			if( Missions.missionsCurrent[j].typeCompleteState == Mission.eSetCompleteType.open )	openMissions.Add( Missions.missionsCurrent[j] );
 		}
 		
 		
@@ -619,13 +619,13 @@ public partial class GameEngine : CoreSystem {
 					// that means all calculations must be shifted by a trackpiece width for 'getHeightAtX()' for only the clampedSlot pieces
 					switch(terrainType)
 					{
-						case (int)GEData_ProceduralHeight.procHeightType.smoothEasy: 		return GEData_ProceduralHeight.getHeightAtX_smoothEasy(		_slot*trackMeshPieceWidth + xAccumulator  	- trackMeshPieceWidth/2) + yOffset;
-						case (int)GEData_ProceduralHeight.procHeightType.mediumHills: 		return GEData_ProceduralHeight.getHeightAtX_mediumHills(	_slot*trackMeshPieceWidth + xAccumulator	- trackMeshPieceWidth/2) + yOffset;
-						case (int)GEData_ProceduralHeight.procHeightType.bigHills: 			return GEData_ProceduralHeight.getHeightAtX_bigHills(		_slot*trackMeshPieceWidth + xAccumulator	- trackMeshPieceWidth/2) + yOffset;
-						case (int)GEData_ProceduralHeight.procHeightType.highRollers: 		return GEData_ProceduralHeight.getHeightAtX_highRollers(	_slot*trackMeshPieceWidth + xAccumulator	- trackMeshPieceWidth/2) + yOffset;
-						case (int)GEData_ProceduralHeight.procHeightType.lowRipples: 		return GEData_ProceduralHeight.getHeightAtX_lowRipples(		_slot*trackMeshPieceWidth + xAccumulator 	- trackMeshPieceWidth/2) + yOffset;
-						case (int)GEData_ProceduralHeight.procHeightType.hellaMountains: 	return GEData_ProceduralHeight.getHeightAtX_hellaMountains(	_slot*trackMeshPieceWidth + xAccumulator 	- trackMeshPieceWidth/2) + yOffset;
-						case (int)GEData_ProceduralHeight.procHeightType.steepDownhill:    	return GEData_ProceduralHeight.getHeightAtX_steepDownhill(	_slot*trackMeshPieceWidth + xAccumulator	- trackMeshPieceWidth/2) + yOffset;
+						case (int)GameEngine.terrainType.smoothEasy: 		return GEData_ProceduralHeight.getHeightAtX_smoothEasy(		_slot*trackMeshPieceWidth + xAccumulator  	- trackMeshPieceWidth/2) + yOffset;
+						case (int)GameEngine.terrainType.mediumHills: 		return GEData_ProceduralHeight.getHeightAtX_mediumHills(	_slot*trackMeshPieceWidth + xAccumulator	- trackMeshPieceWidth/2) + yOffset;
+						case (int)GameEngine.terrainType.bigHills: 			return GEData_ProceduralHeight.getHeightAtX_bigHills(		_slot*trackMeshPieceWidth + xAccumulator	- trackMeshPieceWidth/2) + yOffset;
+						case (int)GameEngine.terrainType.highRollers: 		return GEData_ProceduralHeight.getHeightAtX_highRollers(	_slot*trackMeshPieceWidth + xAccumulator	- trackMeshPieceWidth/2) + yOffset;
+						case (int)GameEngine.terrainType.lowRipples: 		return GEData_ProceduralHeight.getHeightAtX_lowRipples(		_slot*trackMeshPieceWidth + xAccumulator 	- trackMeshPieceWidth/2) + yOffset;
+						case (int)GameEngine.terrainType.hellaMountains: 	return GEData_ProceduralHeight.getHeightAtX_hellaMountains(	_slot*trackMeshPieceWidth + xAccumulator 	- trackMeshPieceWidth/2) + yOffset;
+						case (int)GameEngine.terrainType.steepDownHill:    	return GEData_ProceduralHeight.getHeightAtX_steepDownhill(	_slot*trackMeshPieceWidth + xAccumulator	- trackMeshPieceWidth/2) + yOffset;
 					}
 					
 				}
@@ -641,13 +641,13 @@ public partial class GameEngine : CoreSystem {
 		
 		switch(terrainType)
 		{
-			case (int)GEData_ProceduralHeight.procHeightType.smoothEasy: 		return GEData_ProceduralHeight.getHeightAtX_smoothEasy(		inX + xAccumulator) 	+ yOffset;
-			case (int)GEData_ProceduralHeight.procHeightType.mediumHills: 		return GEData_ProceduralHeight.getHeightAtX_mediumHills(	inX + xAccumulator) 	+ yOffset;
-			case (int)GEData_ProceduralHeight.procHeightType.bigHills: 			return GEData_ProceduralHeight.getHeightAtX_bigHills(		inX + xAccumulator) 	+ yOffset;
-			case (int)GEData_ProceduralHeight.procHeightType.highRollers: 		return GEData_ProceduralHeight.getHeightAtX_highRollers(	inX + xAccumulator) 	+ yOffset;
-			case (int)GEData_ProceduralHeight.procHeightType.lowRipples: 		return GEData_ProceduralHeight.getHeightAtX_lowRipples(		inX + xAccumulator) 	+ yOffset;
-			case (int)GEData_ProceduralHeight.procHeightType.hellaMountains: 	return GEData_ProceduralHeight.getHeightAtX_hellaMountains(	inX + xAccumulator) 	+ yOffset;
-			case (int)GEData_ProceduralHeight.procHeightType.steepDownhill:    	return GEData_ProceduralHeight.getHeightAtX_steepDownhill(	inX + xAccumulator) 	+ yOffset;
+			case (int)GameEngine.terrainType.smoothEasy: 		return GEData_ProceduralHeight.getHeightAtX_smoothEasy(		inX + xAccumulator) 	+ yOffset;
+			case (int)GameEngine.terrainType.mediumHills: 		return GEData_ProceduralHeight.getHeightAtX_mediumHills(	inX + xAccumulator) 	+ yOffset;
+			case (int)GameEngine.terrainType.bigHills: 			return GEData_ProceduralHeight.getHeightAtX_bigHills(		inX + xAccumulator) 	+ yOffset;
+			case (int)GameEngine.terrainType.highRollers: 		return GEData_ProceduralHeight.getHeightAtX_highRollers(	inX + xAccumulator) 	+ yOffset;
+			case (int)GameEngine.terrainType.lowRipples: 		return GEData_ProceduralHeight.getHeightAtX_lowRipples(		inX + xAccumulator) 	+ yOffset;
+			case (int)GameEngine.terrainType.hellaMountains: 	return GEData_ProceduralHeight.getHeightAtX_hellaMountains(	inX + xAccumulator) 	+ yOffset;
+			case (int)GameEngine.terrainType.steepDownHill:    	return GEData_ProceduralHeight.getHeightAtX_steepDownhill(	inX + xAccumulator) 	+ yOffset;
 		}
 		
 		return GEData_ProceduralHeight.getHeightAtX_smoothEasy( inX + xAccumulator ) + yOffset;

@@ -1447,7 +1447,7 @@ public partial class GameEngine : CoreSystem
 				float xPos = (float)tsCurrr.slotX*trackMeshPieceWidth-trackMeshPieceWidth/2;
 				
 				//first determine the base height that we shuold be an 
-				switch(tsPrev.terrainType)
+				switch((terrainType)tsPrev.terrainType)
 				{
 				case GameEngine.terrainType.smoothEasy:
 					terrainHeightPrev = GEData_ProceduralHeight.getHeightAtX_smoothEasy(xPos+o);
@@ -1471,7 +1471,7 @@ public partial class GameEngine : CoreSystem
 					terrainHeightPrev = GEData_ProceduralHeight.getHeightAtX_steepDownhill(xPos+o);
 					break;
 				}
-				switch(tsCurrr.terrainType)
+				switch((terrainType)tsCurrr.terrainType)
 				{
 				case GameEngine.terrainType.smoothEasy:
 					terrainHeightCurr = GEData_ProceduralHeight.getHeightAtX_smoothEasy(xPos+o);

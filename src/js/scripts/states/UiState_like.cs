@@ -117,8 +117,8 @@ public class UiState_like : UiState
 
 	void OnClickLsaWebsite(params object[] args) {
 		if (!isVisitingUrl) {
-			if (!LocalStorage.clickedLsaWebsite) {
-					LocalStorage.clickedLsaWebsite = true;
+			if (!LocalStorage.clickedBridevelWebsite) {
+					LocalStorage.clickedBridevelWebsite = true;
 					RewardCoins(transform.Find("btnGotoLsaWebsite").gameObject , Const.COINS_REWARD_VISIT_LSA, Const.URL_ALTERIX_LSA_WEBSITE);
 			} else {
 					ClickLinkDirectly(Const.URL_ALTERIX_LSA_WEBSITE);
@@ -248,7 +248,7 @@ public class UiState_like : UiState
 
 		// VISIT FOR
 
-		setSubElementsVisibility(0, !LocalStorage.clickedLsaWebsite);
+		setSubElementsVisibility(0, !LocalStorage.clickedBridevelWebsite);
 		setSubElementsVisibility(1, !LocalStorage.clickedFacebookWebsite);
 		setSubElementsVisibility(2, !LocalStorage.clickedYouTubeWebsite);
 

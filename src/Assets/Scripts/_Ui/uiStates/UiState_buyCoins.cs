@@ -140,7 +140,7 @@ public class UiState_buyCoins : UiState
 		
 		UISprite spr = tItem.Find("sprIcon").GetComponent<UISprite>();
 		
-		if (iItem.type == iApItem.eType.coin) {
+		if (iItem.type == iApItem.eType.coins) {
 			spr.spriteName = "ui_shop_icon_coin";
 		} else if (iItem.type == iApItem.eType.spaceBalls) {
 			spr.spriteName = "ui_shop_icon_balls";
@@ -205,7 +205,7 @@ public class UiState_buyCoins : UiState
 		isBuyingProcess = false;
 	
 
-		if (iItem.type == iApItem.eType.coin) {
+		if (iItem.type == iApItem.eType.coins) {
 			
 			
 			mCoinFx.FxCoinTravelBack(tr.gameObject,iItem.amount);

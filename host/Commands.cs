@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// A player's typed commands: each acts as the player would, and answers with the text the host prints
+/// </summary>
+public static class Commands
+{
+	// a player waits until what they want to touch shows: at most this many frames
+	static int framesWaitMax = 120;
+
+	public static string Run(string line)
+	{
+		string[] w = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0) return string.Empty;
+
+		string name = w.Length > 1 ? w[1] : string.Empty;
+		string arg = w.Length > 2 ? w[2] : string.Empty;
+		int frames;
+		float value;
+		KeyCode key;
+
+		switch (w[0])
+		{
+			case "show":
+				return Show();
+
+			case "frames":
+				if (!int.TryParse(name, out frames)) return "frames: give a number\n";
+				Player.Frames(frames);
+				return string.Empty;
+
+			case "click":
+			case "press":
+			case "release":
+				GameObject button = Find<UIButton>(name);
+				if (button == null) return "no button " + name + " here\n";
+				if (w[0] == "click") UIButton.Click(button);
+				else UIButton.Press(button, w[0] == "press");
+				break;
+
+			case "slide":
+				GameObject slider = Find<UISlider>(name);
+				if (slider == null) return "no slider " + name + " here\n";
+				if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out value)) return "slide: give a value from 0 to 1\n";
+				slider.GetComponent<UISlider>().sliderValue = value;
+				break;
+
+			case "alert":
+				if (EtceteraAndroid.alert == null) return "no alert shows\n";
+				EtceteraAndroid.PressAlertButton();
+				break;
+
+			case "key":
+				if (!Enum.TryParse(name, true, out key) || (arg != "down" && arg != "up")) return "key: give a KeyCode name and down or up\n";
+				Input.SetKey(key, arg == "down");
+				break;
+
+			default:
+				return "unknown command " + w[0] + "\n";
+		}
+		Player.Frame();
+		return string.Empty;
+	}
+
+	/// <summary>
+	/// runs frames until the screen shown has come in
+	/// </summary>
+	public static void Settle()
+	{
+		for (int i = 0; Shown() == null && i < framesWaitMax; i++) Player.Frame();
+	}
+
+	// the screen shown now, once it has come in
+	static UiState Shown()
+	{
+		UiState state = UiManager.GetUiState(UiManager.ui_eStateNow);
+		return state != null && state.IS_ACTIVE ? state : null;
+	}
+
+	static List<UiStateDialog> OpenDialogs()
+	{
+		List<UiStateDialog> open = new List<UiStateDialog>();
+		foreach (UiStateDialog d in UnityEngine.Object.FindObjectsOfType(typeof(UiStateDialog)))
+		{
+			if (d.visible) open.Add(d);
+		}
+		return open;
+	}
+
+	// the object NAME with a T, on an open dialog (on top) or on the screen shown; frames run while it isn't there yet
+	static GameObject Find<T>(string name) where T : Component
+	{
+		for (int i = 0; ; i++)
+		{
+			UiState state = Shown();
+			if (state != null)
+			{
+				List<Transform> places = new List<Transform>();
+				foreach (UiStateDialog d in OpenDialogs()) places.Add(d.transform);
+				places.Add(state.transform);
+
+				foreach (Transform place in places)
+				{
+					foreach (T each in place.GetComponentsInChildren<T>())
+					{
+						if (each.name.ToLower() == name.ToLower()) return each.gameObject;
+					}
+				}
+			}
+			if (i == framesWaitMax) return null;
+			Player.Frame();
+		}
+	}
+
+	// what the player sees: the screen, its dialogs, a native alert, the addresses opened, the coins, and the run
+	static string Show()
+	{
+		StringBuilder s = new StringBuilder();
+		UiState state = UiManager.GetUiState(UiManager.ui_eStateNow);
+		s.Append("screen: " + (state != null ? state.id : "(loading)") + "\n");
+		if (state != null) Widgets(s, state.transform);
+
+		foreach (UiStateDialog d in OpenDialogs())
+		{
+			s.Append("dialog: " + d.name + "\n");
+			Widgets(s, d.transform);
+		}
+		if (EtceteraAndroid.alert != null) s.Append("alert: " + string.Join(" | ", EtceteraAndroid.alert) + "\n");
+		foreach (string url in Application.openedUrls) s.Append("opened: " + url + "\n");
+		s.Append("coins: " + LocalStorage.coinsTotal + "\n");
+
+		GameEngine engine = GameEngine.instance;
+		UiState game = UiManager.GetUiState(UiManager.eStates.stateGame);
+		if (engine != null && engine.getMoonBuggy() != null && game != null)
+		{
+			Vector3 p = engine.getMoonBuggy().transform.position;
+			UISlider fuel = game.transform.Find("_TL/barFuel").GetComponent<UISlider>();
+			s.Append(string.Format(CultureInfo.InvariantCulture, "run: x {0:0.00} y {1:0.00} distance {2:0}m fuel {3:0.00} boost {4:0.00} coins {5}\n",
+				p.x, p.y, UiManager.game.GetDistance(), fuel.sliderValue, UiManager.game.GetBoostMeterValue(), UiManager.game.GetCoinCount()));
+		}
+		return s.ToString();
+	}
+
+	// the labels, sprites and sliders under root that show: active, enabled, not see-through, on no hidden panel
+	static void Widgets(StringBuilder s, Transform root)
+	{
+		foreach (Component c in root.GetComponentsInChildren<Component>())
+		{
+			if (!Showing(c.transform, root)) continue;
+
+			UIWidget w = c as UIWidget;
+			if (w != null && (!w.enabled || w.alpha <= 0)) continue;
+
+			string text = null;
+			if (c is UILabel) text = ((UILabel)c).text;
+			else if (c is UISprite && ((UISprite)c).spriteName != null) text = "[" + ((UISprite)c).spriteName + "]";
+			else if (c is UISlider) text = ((UISlider)c).sliderValue.ToString("0.00", CultureInfo.InvariantCulture);
+
+			if (!string.IsNullOrEmpty(text)) s.Append("  " + Path(c.transform, root) + ": " + text.Replace("\n", " ") + "\n");
+		}
+	}
+
+	static bool Showing(Transform t, Transform root)
+	{
+		for (; t != root.parent; t = t.parent)
+		{
+			UIPanel panel = t.GetComponent<UIPanel>();
+			if (panel != null && !panel.enabled) return false;
+		}
+		return true;
+	}
+
+	static string Path(Transform t, Transform root)
+	{
+		string path = t.name;
+		for (t = t.parent; t != root; t = t.parent) path = t.name + "/" + path;
+		return path;
+	}
+}

@@ -1,0 +1,5 @@
+// Stands in for NGUI's UISprite: keeps the name of the atlas sprite it shows.
+public class UISprite : UIWidget
+{
+	public string spriteName;
+}

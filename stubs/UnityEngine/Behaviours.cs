@@ -1,0 +1,144 @@
+// Stands in for Component, Behaviour, MonoBehaviour and coroutines (Coroutine, WaitForSeconds, WaitForFixedUpdate).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		internal GameObject m_gameObject;
+
+		public GameObject gameObject { get { return m_gameObject; } }
+		public Transform transform { get { return m_gameObject.transform; } }
+		public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
+		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
+
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+
+		public T GetComponent<T>() where T : Component { return m_gameObject.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
+		public T[] GetComponents<T>() where T : Component { return m_gameObject.GetComponents<T>(); }
+		public T GetComponentInChildren<T>() where T : Component { return m_gameObject.GetComponentInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>() where T : Component { return m_gameObject.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
+
+		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
+	}
+
+	public class Behaviour : Component
+	{
+		internal bool m_enabled = true;
+
+		public bool enabled
+		{
+			get { return m_enabled; }
+			set
+			{
+				if (value == m_enabled) return;
+				m_enabled = value;
+				MonoBehaviour b = this as MonoBehaviour;
+				if (b != null && b.awake && m_gameObject.activeInHierarchy) Player.Call(b, value ? "OnEnable" : "OnDisable", null);
+			}
+		}
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awake;
+		internal bool started;
+
+		public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			IEnumerator routine = (IEnumerator)Player.Invoke(this, methodName, value, true);
+			return Player.StartCoroutine(this, routine, methodName);
+		}
+
+		public void StopCoroutine(string methodName) { Player.StopCoroutines(this, methodName); }
+		public void StopAllCoroutines() { Player.StopCoroutines(this, null); }
+	}
+
+	public class YieldInstruction { }
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal float seconds;
+
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+
+	public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+	// A running coroutine: what it waits for, and who waits for it.
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour owner;
+		internal IEnumerator routine;
+		internal string name;
+		internal bool done;
+		internal int resumeFrame;
+		internal double resumeTime;
+		internal bool fixedStep;
+		internal Coroutine waitingOn;
+		internal Coroutine waiter;
+
+		internal bool ready
+		{
+			get
+			{
+				if (waitingOn != null || fixedStep) return false;
+				return Time.frameCount >= resumeFrame && Player.time >= resumeTime - 1e-6;
+			}
+		}
+
+		internal void Step()
+		{
+			fixedStep = false;
+			bool more;
+			try
+			{
+				more = routine.MoveNext();
+			}
+			catch (Exception e)
+			{
+				Player.Report(e);
+				more = false;
+			}
+			if (!more || done)
+			{
+				Finish();
+				return;
+			}
+			object y = routine.Current;
+			resumeFrame = Time.frameCount + 1;
+			resumeTime = 0;
+			WaitForSeconds w = y as WaitForSeconds;
+			if (w != null) resumeTime = Player.time + w.seconds;
+			fixedStep = y is WaitForFixedUpdate;
+			Coroutine inner = y as Coroutine;
+			if (inner != null && !inner.done)
+			{
+				waitingOn = inner;
+				inner.waiter = this;
+			}
+		}
+
+		internal void Finish()
+		{
+			done = true;
+			Player.coroutines.Remove(this);
+			Coroutine outer = waiter;
+			waiter = null;
+			if (outer != null && !outer.done)
+			{
+				outer.waitingOn = null;
+				outer.Step();
+			}
+		}
+	}
+}
