@@ -10,7 +10,7 @@ using UnityEngine;
 public static class Commands
 {
 	// a player waits until what they want to touch shows: at most this many frames
-	static int framesWaitMax = 120;
+	const int framesWaitMax = 120;
 
 	public static string Run(string line)
 	{
@@ -36,17 +36,17 @@ public static class Commands
 			case "click":
 			case "press":
 			case "release":
-				GameObject button = Find<UIButton>(name);
+				UIButton button = Find<UIButton>(name);
 				if (button == null) return "no button " + name + " here\n";
-				if (w[0] == "click") UIButton.Click(button);
-				else UIButton.Press(button, w[0] == "press");
+				if (w[0] == "click") button.Click();
+				else button.Press(w[0] == "press");
 				break;
 
 			case "slide":
-				GameObject slider = Find<UISlider>(name);
-				if (slider == null) return "no slider " + name + " here\n";
 				if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out value)) return "slide: give a value from 0 to 1\n";
-				slider.GetComponent<UISlider>().sliderValue = value;
+				UISlider slider = Find<UISlider>(name);
+				if (slider == null) return "no slider " + name + " here\n";
+				slider.sliderValue = value;
 				break;
 
 			case "alert":
@@ -91,8 +91,8 @@ public static class Commands
 		return open;
 	}
 
-	// the object NAME with a T, on an open dialog (on top) or on the screen shown; frames run while it isn't there yet
-	static GameObject Find<T>(string name) where T : Component
+	// the T named name that shows on an open dialog (on top) or on the screen shown; frames run while it isn't there yet
+	static T Find<T>(string name) where T : Component
 	{
 		for (int i = 0; ; i++)
 		{
@@ -107,7 +107,7 @@ public static class Commands
 				{
 					foreach (T each in place.GetComponentsInChildren<T>())
 					{
-						if (each.name.ToLower() == name.ToLower()) return each.gameObject;
+						if (each.name.ToLower() == name.ToLower() && Showing(each.transform, place)) return each;
 					}
 				}
 			}
@@ -145,9 +145,10 @@ public static class Commands
 		return s.ToString();
 	}
 
-	// the labels, sprites and sliders under root that show: active, enabled, not see-through, on no hidden panel
+	// the labels, sprites and sliders under root that show (active, enabled, not see-through, on no hidden panel), and the buttons that do something
 	static void Widgets(StringBuilder s, Transform root)
 	{
+		List<string> buttons = new List<string>();
 		foreach (Component c in root.GetComponentsInChildren<Component>())
 		{
 			if (!Showing(c.transform, root)) continue;
@@ -159,9 +160,11 @@ public static class Commands
 			if (c is UILabel) text = ((UILabel)c).text;
 			else if (c is UISprite && ((UISprite)c).spriteName != null) text = "[" + ((UISprite)c).spriteName + "]";
 			else if (c is UISlider) text = ((UISlider)c).sliderValue.ToString("0.00", CultureInfo.InvariantCulture);
+			else if (c is UiButtonEventLink && (((UiButtonEventLink)c).aMethod[0] != null || ((UiButtonEventLink)c).aMethod[1] != null)) buttons.Add(c.name);
 
 			if (!string.IsNullOrEmpty(text)) s.Append("  " + Path(c.transform, root) + ": " + text.Replace("\n", " ") + "\n");
 		}
+		if (buttons.Count > 0) s.Append("  buttons: " + string.Join(" ", buttons) + "\n");
 	}
 
 	static bool Showing(Transform t, Transform root)

@@ -181,7 +181,7 @@ public static class GameScene
 		MoonBuggy buggy;
 		if (isAssault)
 		{
-			// the front part is a second body, with the middle wheel
+			// the front part is a second body
 			GameObject front = Scene.Make(go.transform, "front");
 			front.transform.localPosition = new Vector3(1f, 0, 0);
 			GE_AssaultFront assaultFront = front.AddComponent<GE_AssaultFront>();

@@ -44,7 +44,7 @@ public static class MenuScene
 			+ "_tabViewSound/SliderFx _tabViewSound/SliderMusic _tabViewSound/SliderTiltControl "
 			+ Scene.Each("0 1 2 3 4 5 6", "_tabViewHelp{0}/txtTitle") + "_tabViewHelp1_pc _tabViewHelp2_pc _tabViewHelp3_pc _tabViewHelp4_pc");
 		// the help pages' titles are static texts, set in the inspector
-		string[] helpTitles = { "sHelpStoryTitle", "sHelpInterfaceTitle", "sHelpControlsA_Title", "sHelpControlsB_Title", "sHelpControlsC_Title", "sHelpLsaCoins_Title", "sHelpHeroCoins_Title" };
+		string[] helpTitles = { "sHelpStoryTitle", "sHelpInterfaceTitle", "sHelpControlsA_Title", "sHelpControlsB_Title", "sHelpControlsC_Title", "sHelpHeroCoins_Title", "sHelpLsaCoins_Title" };
 		for (int i = 0; i < helpTitles.Length; i++)
 		{
 			settings.transform.Find("_tabViewHelp" + i + "/txtTitle").gameObject.AddComponent<TranslateLabel>().translateId = helpTitles[i];

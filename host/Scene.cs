@@ -8,29 +8,24 @@ using UnityEngine;
 public static class Scene
 {
 	/// <summary>
-	/// the object at path ("a/b/c") under parent, made with the parents it lacks; a new object gets the given components, else those its name stands for
+	/// the objects at the paths ("a/b/c", apart by spaces) under parent, made where missing with the components their names stand for
 	/// </summary>
-	public static GameObject Child(Transform parent, string path, params Type[] components)
+	public static void Children(Transform parent, string paths)
 	{
-		string[] names = path.Split('/');
-		for (int i = 0; i < names.Length; i++)
+		foreach (string path in paths.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
 		{
-			Transform t = parent.Find(names[i]);
-			if (t == null)
+			Transform t = parent;
+			foreach (string name in path.Split('/'))
 			{
-				t = Make(parent, names[i]).transform;
-				if (i < names.Length - 1 || components.Length == 0)
+				Transform next = t.Find(name);
+				if (next == null)
 				{
-					Named(t.gameObject);
+					next = Make(t, name).transform;
+					Named(next.gameObject);
 				}
-				else
-				{
-					foreach (Type c in components) t.gameObject.AddComponent(c);
-				}
+				t = next;
 			}
-			parent = t;
 		}
-		return parent.gameObject;
 	}
 
 	/// <summary>
@@ -41,17 +36,6 @@ public static class Scene
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent;
 		return go;
-	}
-
-	/// <summary>
-	/// the objects at the paths, apart by spaces
-	/// </summary>
-	public static void Children(Transform parent, string paths)
-	{
-		foreach (string path in paths.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
-		{
-			Child(parent, path);
-		}
 	}
 
 	/// <summary>
@@ -93,17 +77,18 @@ public static class Scene
 	}
 
 	/// <summary>
-	/// a screen: its panel, the objects at the paths, then its script, which finds its buttons as it wakes
+	/// a screen: its panel, its script and the objects at the paths
 	/// </summary>
 	public static T Screen<T>(Transform root, string name, string paths) where T : UiState
 	{
-		GameObject go = Child(root, name, typeof(UIPanel));
+		GameObject go = Make(root, name);
+		go.AddComponent<UIPanel>();
 		Children(go.transform, paths);
 		return go.AddComponent<T>();
 	}
 
 	/// <summary>
-	/// a dialog under the UiManager, made as a screen is
+	/// a dialog under the UiManager, with the objects at the paths
 	/// </summary>
 	public static void Dialog(Transform root, string name, string paths)
 	{
@@ -113,13 +98,13 @@ public static class Scene
 	}
 
 	/// <summary>
-	/// the UI of both scenes: the root with UiManager and the screen fade
+	/// the UI of both scenes: the root with UiManager and the screen fade; the music is found by its clips' names
 	/// </summary>
 	public static Transform UiRoot()
 	{
 		GameObject root = new GameObject("UI Root");
 		root.AddComponent<UIRoot>();
-		Child(root.transform, "fade", typeof(UiFxScreenFade));
+		Make(root.transform, "fade").AddComponent<UiFxScreenFade>();
 		UiManager manager = root.AddComponent<UiManager>();
 		manager.musicMenu = Clip("music_menu");
 		manager.musicGame = Clip("music_game");

@@ -49,13 +49,10 @@ namespace UnityEngine
 			return c != null ? clone.components[g.components.IndexOf(c)] : clone;
 		}
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(Object obj)
 		{
-			if (obj) Player.destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+			if (obj) Player.destroys.Add(obj);
 		}
-
-		public static void DestroyImmediate(Object obj) { Player.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -68,7 +65,6 @@ namespace UnityEngine
 			Object[] all = FindObjectsOfType(type);
 			return all.Length > 0 ? all[0] : null;
 		}
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
 		public static Object[] FindObjectsOfType(Type type)
 		{
@@ -80,7 +76,10 @@ namespace UnityEngine
 				foreach (Component c in g.components)
 					if (type.IsInstanceOfType(c)) found.Add(c);
 			}
-			return found.ToArray();
+			// an array of the type asked for, as Unity gives
+			Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(typed);
+			return typed;
 		}
 	}
 
@@ -177,8 +176,6 @@ namespace UnityEngine
 			foreach (Transform child in t.children) Collect(child, includeInactive, found);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -277,6 +274,11 @@ namespace UnityEngine
 				return true;
 			}
 			if (v is Object || v is string || type.IsValueType) return true;
+			if (v is Array && type.GetElementType().IsPrimitive)
+			{
+				result = ((Array)v).Clone();
+				return true;
+			}
 			if (v is Array)
 			{
 				Array a = (Array)v, copy = Array.CreateInstance(type.GetElementType(), a.Length);

@@ -5,8 +5,6 @@ namespace UnityEngine
 
 	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
 
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
@@ -21,7 +19,6 @@ namespace UnityEngine
 		public RigidbodyInterpolation interpolation;
 
 		public void AddForce(Vector3 force) { }
-		public void AddForce(Vector3 force, ForceMode mode) { }
 		public void AddTorque(Vector3 torque) { }
 		public void AddForceAtPosition(Vector3 force, Vector3 position) { }
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) { }
@@ -31,8 +28,6 @@ namespace UnityEngine
 	public class PhysicMaterial : Object
 	{
 		public float dynamicFriction = 0.6f;
-		public float staticFriction = 0.6f;
-		public float bounciness;
 	}
 
 	public class Collider : Component
@@ -77,11 +72,6 @@ namespace UnityEngine
 		public int direction = 1;
 	}
 
-	public class MeshCollider : Collider
-	{
-		public Mesh sharedMesh;
-	}
-
 	public struct JointSpring
 	{
 		public float spring;
@@ -104,7 +94,6 @@ namespace UnityEngine
 		public Vector3 point;
 		public Vector3 normal;
 		public float forwardSlip;
-		public float sidewaysSlip;
 	}
 
 	public class WheelCollider : Collider

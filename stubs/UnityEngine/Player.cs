@@ -10,9 +10,9 @@ namespace UnityEngine
 	{
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
-		internal static List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
+		internal static List<Object> destroys = new List<Object>();
 		static Dictionary<int, Action> scenes = new Dictionary<int, Action>();
-		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
 		internal static bool loading;
 		static bool inFrame;
 		static int pendingLevel = -1;
@@ -86,12 +86,9 @@ namespace UnityEngine
 				foreach (Coroutine c in coroutines.ToArray())
 					if (c.fixedStep && !c.done) c.Step();
 			}
-			foreach (KeyValuePair<Object, float> d in destroys.ToArray())
-				if (d.Value <= Time.time + 1e-6)
-				{
-					destroys.Remove(d);
-					DestroyNow(d.Key);
-				}
+			Object[] due = destroys.ToArray();
+			destroys.Clear();
+			foreach (Object d in due) DestroyNow(d);
 			inFrame = false;
 			if (pendingLevel >= 0) Load();
 			time += Time.deltaTime;
@@ -277,20 +274,15 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static object Invoke(MonoBehaviour b, string method, object value, bool required)
+		internal static object Invoke(MonoBehaviour b, string method, object value)
 		{
 			MethodInfo m = Find(b.GetType(), method, value != null);
-			if (m == null)
-			{
-				if (required) Debug.LogError("Method " + method + " not found on " + b.GetType().Name);
-				return null;
-			}
 			return m.Invoke(b, m.GetParameters().Length == 1 ? new object[] { value } : null);
 		}
 
 		static MethodInfo Find(Type type, string name, bool withArgument)
 		{
-			string key = type.FullName + ":" + name + ":" + withArgument;
+			(Type, string, bool) key = (type, name, withArgument);
 			MethodInfo found;
 			if (methods.TryGetValue(key, out found)) return found;
 			for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)

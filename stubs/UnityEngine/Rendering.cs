@@ -6,9 +6,7 @@ namespace UnityEngine
 		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
-	public class Texture : Object { }
-
-	public class Texture2D : Texture
+	public class Texture2D : Object
 	{
 		public int width;
 		public int height;
@@ -22,18 +20,14 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Shader shader;
 		public Color color = Color.white;
-		public Texture mainTexture;
 		internal Renderer owner;
 
-		public Material(Shader shader) { this.shader = shader; }
+		public Material(Shader shader) { }
 		public Material(Material source)
 		{
 			name = source.name;
-			shader = source.shader;
 			color = source.color;
-			mainTexture = source.mainTexture;
 		}
 
 		public void SetColor(string propertyName, Color color)
@@ -104,7 +98,6 @@ namespace UnityEngine
 	public class TrailRenderer : Renderer
 	{
 		public float time = 5f;
-		public float startWidth = 1f;
 		public float endWidth;
 	}
 
@@ -114,10 +107,6 @@ namespace UnityEngine
 		public float startSpeed = 5f;
 		public float startSize = 1f;
 		public float startLifetime = 5f;
-		public bool isPlaying = true;
-
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public class Light : Behaviour
@@ -127,10 +116,7 @@ namespace UnityEngine
 		public Color color = Color.white;
 	}
 
-	public class Camera : Behaviour
-	{
-		public float fieldOfView = 60f;
-	}
+	public class Camera : Behaviour { }
 
 	public static class RenderSettings
 	{

@@ -37,27 +37,25 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return m_parent; }
-			set { SetParent(value); }
-		}
-
-		public void SetParent(Transform p)
-		{
-			if (p == m_parent) return;
-			bool was = gameObject.activeInHierarchy;
-			Vector3 pos = position, scale = lossyScale;
-			Quaternion rot = rotation;
-			if (m_parent != null) m_parent.children.Remove(this);
-			m_parent = p;
-			if (p != null)
+			set
 			{
-				p.children.Add(this);
-				if (p.gameObject.prefab) Player.MakePrefab(gameObject);
+				if (value == m_parent) return;
+				bool was = gameObject.activeInHierarchy;
+				Vector3 pos = position, scale = lossyScale;
+				Quaternion rot = rotation;
+				if (m_parent != null) m_parent.children.Remove(this);
+				m_parent = value;
+				if (value != null)
+				{
+					value.children.Add(this);
+					if (value.gameObject.prefab) Player.MakePrefab(gameObject);
+				}
+				position = pos;
+				rotation = rot;
+				Vector3 ps = value != null ? value.lossyScale : Vector3.one;
+				m_localScale = new Vector3(scale.x / ps.x, scale.y / ps.y, scale.z / ps.z);
+				if (was != gameObject.activeInHierarchy) Player.Activate(gameObject, !was);
 			}
-			position = pos;
-			rotation = rot;
-			Vector3 ps = p != null ? p.lossyScale : Vector3.one;
-			m_localScale = new Vector3(scale.x / ps.x, scale.y / ps.y, scale.z / ps.z);
-			if (was != gameObject.activeInHierarchy) Player.Activate(gameObject, !was);
 		}
 
 		public Transform root { get { return m_parent == null ? this : m_parent.root; } }

@@ -64,7 +64,7 @@ public class TrackMesh : MonoBehaviour
 		Vector3[] verts = new Vector3[baseVertices.Length];
 		for (int i = 0; i < verts.Length; i++)
 		{
-			float worldX = mf.transform.position.x + baseVertices[i].x;
+			float worldX = mf.transform.TransformPoint( baseVertices[i] ).x;
 			
 			//past an edge next to a flat piece or one with its own colliders, hold the height of that edge
 			if (worldX < left && (prevNeighborIsClamped || prevNeighborColliderOverride)) worldX = left;
@@ -159,6 +159,7 @@ public class TrackMesh : MonoBehaviour
 		GameEngine ge = GameEngine.instance;
 		Transform[] boards = { ge.prefab_scenery_billbaordA , ge.prefab_scenery_billbaordB , ge.prefab_scenery_billbaordC };
 		float x = transform.position.x;
+		//floating above the ground, behind the track
 		GameObject board = spawn( boards[id % 3] , new Vector3( x , ge.getWorldHeightAtX( x ) + 12f , 30f ) );
 		board.GetComponent<GE_FloatingBillboard>().boardID = id;
 	}

@@ -102,7 +102,7 @@ public class Sfx : MonoBehaviour
 	{
 		foreach (AudioSource source in instance.GetComponents<AudioSource>())
 		{
-			if (source.clip.name == clipName) return source;
+			if (source.clip != null && source.clip.name == clipName) return source;
 		}
 		return null;
 	}

@@ -1,0 +1,163 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+using Xunit;
+
+// The host started afresh, as a new process starts it: its own load of the host, the game and the engine, so no static carries over from another start
+public class Host : AssemblyLoadContext
+{
+	public readonly string prefs;
+	MethodInfo run;
+
+	// a start on the given PlayerPrefs file, or on a new one
+	public Host(string prefs = null) : base(true)
+	{
+		this.prefs = prefs ?? Path.Combine(Path.GetTempPath(), "prefs_" + Guid.NewGuid() + ".txt");
+		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", this.prefs);
+		Assembly host = LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "host.dll"));
+		host.GetType("Program").GetMethod("Start").Invoke(null, null);
+		run = host.GetType("Commands").GetMethod("Run");
+	}
+
+	protected override Assembly Load(AssemblyName name)
+	{
+		if (name.Name != "Assembly-CSharp" && name.Name != "UnityEngine") return null;
+		return LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll"));
+	}
+
+	// the player's commands, one a line; what the host printed
+	public string Play(string commands)
+	{
+		string printed = string.Empty;
+		foreach (string line in commands.Split('\n')) printed += (string)run.Invoke(null, new object[] { line });
+		return printed;
+	}
+}
+
+// The menu's jobs (shared/JOBS.md M1-M13), played from the host as a player types them
+public class MenuJobsTests
+{
+	public const string ToLevelSelect = "click btnStart\nclick btnSkip\nframes 60\n";
+	public const string ToHangar = ToLevelSelect + "click btnZone0\nframes 60\n";
+	// the intro help comes in before the first run, and goes on by itself after a second
+	public const string ToRun = ToHangar + "click btnStart\nframes 30\n";
+	public const string SkipHelp = "click btnSkip\nclick btnSkip\nclick btnSkip\nclick btnSkip\nframes 60\n";
+	const string GetCoins = "click btnGetCoins\nframes 60\nclick btnDebugBuy\nclick btnDebugBuy\nclick btnBack\nframes 60\n";
+
+	[Fact]
+	public void M1_BootsToHome()
+	{
+		Assert.StartsWith("screen: stateHome", new Host().Play("show"));
+	}
+
+	[Fact]
+	public void M2_FirstStartTellsTheStoryThenGoesStraightOn()
+	{
+		Host host = new Host();
+		Assert.Contains("txtVersionNumber: V 1.0", host.Play("click btnVersionNumber\nshow"));
+		Assert.Contains("_title/txtLine0: THE STORY", host.Play("click btnStart\nframes 60\nshow"));
+		Assert.StartsWith("screen: stateLevelSelect", host.Play("click btnSkip\nframes 60\nshow"));
+		Assert.StartsWith("screen: stateLevelSelect", host.Play("click btnBack\nframes 60\nclick btnStart\nframes 60\nshow"));
+	}
+
+	[Fact]
+	public void M3_LockedZoneDoesNothingUnlockedOneGoesToTheHangar()
+	{
+		Host host = new Host();
+		Assert.Contains("btnZone3/bkg: [ui_checkpoint_btn_locked]", host.Play(ToLevelSelect + "click btnZone3\nframes 60\nshow"));
+		Assert.StartsWith("screen: stateHangar", host.Play("click btnZone0\nframes 60\nshow"));
+	}
+
+	[Fact]
+	public void M4_TabsListUpgradesAndVehicles()
+	{
+		Host host = new Host();
+		Assert.Contains("item1/txtLevel: LEVEL 00", host.Play(ToHangar + "click btnTabB\nshow"));
+		Assert.Contains("item1/txtPrice: 25000", host.Play("click btnTabC\nshow"));
+	}
+
+	[Fact]
+	public void M5_PowerUpIsBoughtWhenCoinsAllowAndReturned()
+	{
+		Host host = new Host();
+		Assert.Contains("txtCost: 250 REQUIRED", host.Play(ToHangar + "click item0\nframes 20\nshow"));
+		Assert.Contains("coins: 1750", host.Play("click btnCancel\n" + GetCoins + "click item0\nshow"));
+		Assert.Contains("coins: 2000", host.Play("click item0\nshow"));
+	}
+
+	[Fact]
+	public void M6_UpgradeIsConfirmedThenBought()
+	{
+		Host host = new Host();
+		Assert.Contains("dialog: DialogNotEnough", host.Play(ToHangar + "click btnTabB\nclick item0\nshow"));
+		Assert.Contains("dialog: DialogConfirmBuy", host.Play(GetCoins + "click btnTabB\nclick item0\nshow"));
+		string bought = host.Play("click btnDialogConfirmBuyBuy\nshow");
+		Assert.Contains("item0/txtLevel: LEVEL 01", bought);
+		Assert.Contains("coins: 0", bought);
+	}
+
+	[Fact]
+	public void M7_LastRunsPowerUpsAreBoughtAgain()
+	{
+		Host host = new Host();
+		host.Play(ToHangar + GetCoins + "click item0\nclick btnStart\nframes 30\n" + SkipHelp);
+		Assert.Contains("coins: 1750", host.Play("click btnPause\nclick btnHome\nframes 120\nshow"));
+		Assert.Contains("item0/txtSwatchLabel: ACTIVATED", host.Play(ToHangar + "show"));
+	}
+
+	[Fact]
+	public void M8_BuyingCoinsGoesUnpaidDebugBuyAdds()
+	{
+		Host host = new Host();
+		Assert.Contains("item1/txtTitleSub: HERO COINS", host.Play(ToHangar + "click btnGetCoins\nframes 60\nshow"));
+		Assert.Contains("coins: 0", host.Play("click item1\nframes 60\nshow"));
+		Assert.Contains("coins: 1000", host.Play("click btnDebugBuy\nshow"));
+	}
+
+	[Fact]
+	public void M9_BallWinsAPrizeThenNoGamesAreLeft()
+	{
+		Host host = new Host();
+		Assert.Contains("dialog: DialogWon", host.Play("click btnLucky\nframes 60\nclick btnBall0\nframes 60\nshow"));
+		Assert.Contains("dialog: DialogNoBallsLeft", host.Play("click btnOk\nframes 200\nclick btnBall1\nshow"));
+	}
+
+	[Fact]
+	public void M10_VisitPaysOnceAndOpensTheAddress()
+	{
+		Host host = new Host();
+		string visited = host.Play("click btnLike\nframes 60\nclick btnFacebook\nframes 120\nshow");
+		Assert.Contains("opened: http://facebook.example/lsa", visited);
+		Assert.Contains("coins: 500", visited);
+		Assert.Contains("coins: 500", host.Play("click btnFacebook\nframes 120\nshow"));
+	}
+
+	[Fact]
+	public void M11_SlidersSetVolumesAndHelpPagesTurn()
+	{
+		Host host = new Host();
+		Assert.Contains("SliderMusic: 0.25", host.Play("click btnSettings\nframes 60\nslide SliderMusic 0.25\nshow"));
+		Assert.Contains("_tabViewHelp1/txtTitle: 2. INTERFACE", host.Play("click btnTabB\nclick btnNext\nshow"));
+		Assert.Contains("_tabViewHelp0/txtTitle: 1. THE STORY", host.Play("click btnPrevious\nshow"));
+	}
+
+	[Fact]
+	public void M12_BackAndHomeButtonsGoBack()
+	{
+		Host host = new Host();
+		Assert.StartsWith("screen: stateHome", host.Play("click btnLike\nframes 60\nclick btnBack\nframes 60\nshow"));
+		Assert.StartsWith("screen: stateHome", host.Play("click btnSettings\nframes 60\nclick btnHome\nframes 60\nshow"));
+		Assert.StartsWith("screen: stateHome", host.Play(ToHangar + "click btnBack\nframes 60\nshow"));
+	}
+
+	[Fact]
+	public void M13_ProgressLastsToTheNextStart()
+	{
+		Host first = new Host();
+		first.Play("click btnLike\nframes 60\nclick btnFacebook\nframes 120\nclick btnBack\nframes 60\nclick btnSettings\nframes 60\nslide SliderFx 0.5");
+		Host next = new Host(first.prefs);
+		Assert.Contains("coins: 500", next.Play("show"));
+		Assert.Contains("SliderFx: 0.50", next.Play("click btnSettings\nframes 60\nshow"));
+	}
+}
