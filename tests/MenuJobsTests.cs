@@ -116,11 +116,31 @@ public class MenuJobsTests
 	}
 
 	[Fact]
+	public void M8_WithoutAStoreTheAlertShowsAndGoesBack()
+	{
+		Environment.SetEnvironmentVariable("INTERNET_REACHABILITY", "NotReachable");
+		Host host = new Host();
+		Environment.SetEnvironmentVariable("INTERNET_REACHABILITY", null);
+		Assert.Contains("alert: STORE NOT AVAILABLE", host.Play(ToHangar + "click btnGetCoins\nframes 60\nshow"));
+		Assert.StartsWith("screen: stateHangar", host.Play("alert\nframes 60\nshow"));
+	}
+
+	[Fact]
 	public void M9_BallWinsAPrizeThenNoGamesAreLeft()
 	{
 		Host host = new Host();
 		Assert.Contains("dialog: DialogWon", host.Play("click btnLucky\nframes 60\nclick btnBall0\nframes 60\nshow"));
 		Assert.Contains("dialog: DialogNoBallsLeft", host.Play("click btnOk\nframes 200\nclick btnBall1\nshow"));
+	}
+
+	[Fact]
+	public void M9_TheNextFreeGameIsGivenWhenItComes()
+	{
+		Host first = new Host();
+		first.Play("click btnLucky\nframes 60\nclick btnBall0\nframes 60");
+		// a day goes by: the saved time of the next free game has come
+		File.WriteAllText(first.prefs, File.ReadAllText(first.prefs).Replace("datenextballs_year\ti\t" + DateTime.Now.Year, "datenextballs_year\ti\t" + (DateTime.Now.Year - 1)));
+		Assert.Contains("_TR/txtSpaceBallsCount: 001", new Host(first.prefs).Play("click btnLucky\nframes 60\nshow"));
 	}
 
 	[Fact]

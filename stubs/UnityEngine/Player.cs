@@ -43,7 +43,9 @@ namespace UnityEngine
 			loading = false;
 			inFrame = false;
 			Application.loadedLevel = 0;
-			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			// a phone with no connection, where the setting says so (INTERNET_REACHABILITY=NotReachable)
+			string reach = Environment.GetEnvironmentVariable("INTERNET_REACHABILITY");
+			Application.internetReachability = string.IsNullOrEmpty(reach) ? NetworkReachability.ReachableViaLocalAreaNetwork : (NetworkReachability)Enum.Parse(typeof(NetworkReachability), reach);
 			Application.openedUrls.Clear();
 			time = 0;
 			fixedAccumulator = 0;
