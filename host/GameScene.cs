@@ -89,6 +89,14 @@ public static class GameScene
 			// a slot of track: the mesh it bends, and an lsa medal where the name says so
 			Scene.Make(go.transform, "mesh").AddComponent<MeshFilter>().mesh = Scene.FlatMesh();
 			if (name.EndsWith("_LSA")) Coin(Scene.Make(go.transform, "lsaMedal"));
+			// a piece that brings its own colliders stands on a flat top across its slot; the empty ones are gaps,
+			// and the random and cave pieces lie on the terrain's colliders
+			if (!name.Contains("empty") && !name.StartsWith("prefab_tm_typeA_0") && !name.Contains("caveMid") && !name.Contains("caveExit"))
+			{
+				BoxCollider top = Scene.Make(go.transform, "ground").AddComponent<BoxCollider>();
+				top.center = new Vector3(0, -0.5f, 0);
+				top.size = new Vector3(20f, 1f, 4f);
+			}
 			go.AddComponent<TrackMesh>();
 		}
 		else if (name.StartsWith("prefab_buggy_"))
@@ -123,7 +131,10 @@ public static class GameScene
 		}
 		else if (name.StartsWith("prefab_roof"))
 		{
-			Scene.Make(go.transform, "collider_roof").AddComponent<BoxCollider>();
+			// the cave's ceiling, half a slot long, high over the coins below it
+			BoxCollider roof = Scene.Make(go.transform, "collider_roof").AddComponent<BoxCollider>();
+			roof.center = new Vector3(0, 12f, 0);
+			roof.size = new Vector3(10f, 1f, 4f);
 		}
 		else if (name.StartsWith("prefab_ghostCar_"))
 		{
@@ -176,6 +187,8 @@ public static class GameScene
 	static void Buggy(GameObject go, bool isAssault)
 	{
 		Rigidbody rb = go.AddComponent<Rigidbody>();
+		// the assault unit is the heavy one
+		rb.mass = isAssault ? 1000f : 250f;
 		Scene.Make(go.transform, "body").AddComponent<BoxCollider>().size = new Vector3(3f, 0.8f, 1.5f);
 
 		MoonBuggy buggy;
@@ -186,6 +199,8 @@ public static class GameScene
 			front.transform.localPosition = new Vector3(1f, 0, 0);
 			GE_AssaultFront assaultFront = front.AddComponent<GE_AssaultFront>();
 			assaultFront.rb = front.AddComponent<Rigidbody>();
+			// carried by the body, as its joint would
+			assaultFront.rb.isKinematic = true;
 			GE_AssaultBuggy assault = go.AddComponent<GE_AssaultBuggy>();
 			assault.front = assaultFront;
 			assault.rbFront = assaultFront.rb;
@@ -200,14 +215,20 @@ public static class GameScene
 		buggy.go_bcol_top.AddComponent<BoxCollider>();
 		buggy.go_bcol_top.transform.localPosition = new Vector3(0, 0.8f, 0);
 
-		Wheel(buggy.go_f_wheel, 1.2f);
-		Wheel(buggy.go_r_wheel, -1.2f);
-		if (isAssault) Wheel(((GE_AssaultBuggy)buggy).go_m_wheel, 0);
+		Wheel(buggy.go_f_wheel, 1.2f, buggy.go_mod_fl_wheel, buggy.go_mod_fr_wheel);
+		Wheel(buggy.go_r_wheel, -1.2f, buggy.go_mod_rl_wheel, buggy.go_mod_rr_wheel);
+		if (isAssault) Wheel(((GE_AssaultBuggy)buggy).go_m_wheel, 0, ((GE_AssaultBuggy)buggy).go_mod_ml_wheel, ((GE_AssaultBuggy)buggy).go_mod_mr_wheel);
 	}
 
-	static void Wheel(GameObject go, float x)
+	// a wheel, and its models seen on either side; they touch the ground with a sphere a hair smaller than the wheel, which holds the body up
+	static void Wheel(GameObject go, float x, GameObject left, GameObject right)
 	{
 		go.transform.localPosition = new Vector3(x, -0.4f, 0);
-		go.AddComponent<WheelCollider>();
+		WheelCollider wheel = go.AddComponent<WheelCollider>();
+		foreach (GameObject model in new GameObject[] { left, right })
+		{
+			model.transform.localPosition = go.transform.localPosition;
+			model.AddComponent<SphereCollider>().radius = wheel.radius - 0.005f;
+		}
 	}
 }

@@ -1,0 +1,191 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using Xunit;
+
+// The driving jobs (shared/JOBS.md G2, G3, G4 by a crash, G6, G7, G8), played from the host as a player types them
+public class DrivingTests
+{
+	const string ToHangar = MenuJobsTests.ToHangar;
+	const string ToRun = MenuJobsTests.ToRun;
+	const string SkipHelp = MenuJobsTests.SkipHelp;
+	const string GetCoins = "click btnGetCoins\nframes 60\nclick btnDebugBuy\nclick btnDebugBuy\nclick btnBack\nframes 60\n";
+	// the head start sets the buggy down just past zone 1's third chasm: reversing, it falls in
+	const string HeadStart = "click item4\n";
+	const string FallBack = "press btnBreakAndTilt\nframes 240\nrelease btnBreakAndTilt\n";
+	// reversing off the start of the world, the buggy blows up
+	const string BackOff = "press btnBreakAndTilt\nframes 300\nrelease btnBreakAndTilt\n";
+
+	[Fact]
+	public void G2_ForwardDrivesBrakeReversesBoostPushes()
+	{
+		Host host = new Host();
+		host.Play(ToRun + SkipHelp);
+		float start = Run(host, "x");
+		host.Play("press btnForwardAndTilt\nframes 60");
+		float driven = Run(host, "x") - start;
+		Assert.True(driven > 1f);
+		host.Play("frames 120\nrelease btnForwardAndTilt");
+		Assert.True(Run(host, "distance") > 10f);
+
+		// braking, it slows, stops and goes back
+		host.Play("press btnBreakAndTilt");
+		Assert.True(Moved(host, 30) > 0f);
+		host.Play("frames 180");
+		Assert.True(Moved(host, 30) < 0f);
+
+		host.Play("release btnBreakAndTilt\npress btnBoostAndTilt");
+		Assert.True(Moved(host, 60) > 2 * driven);
+	}
+
+	[Fact]
+	public void G3_CoinsRefuelZoneGateMeteorsAndAFlip()
+	{
+		Host host = new Host();
+		host.Play(ToHangar + GetCoins + HeadStart + "click btnStart\nframes 30\n" + SkipHelp);
+		Assert.Equal(0f, Run(host, "coins"));
+
+		// the refuel gate of slot 41 fills the tank on the way to zone 2's gate, coins are picked up
+		Drive(host, 815f);
+		float fuel = Run(host, "fuel");
+		Drive(host, 830f);
+		Assert.True(Run(host, "fuel") > fuel + 0.3f);
+		Drive(host, 1240f);
+		Until(host, "ZONE 02");
+		Assert.True(Run(host, "coins") > 0f);
+
+		// holding forward over the jump past zone 2's gate, the buggy flips over backwards
+		Drive(host, 1400f);
+		host.Play("press btnForwardAndTilt");
+		Until(host, "BACK FLIP");
+
+		// zone 2 is open now
+		host.Play("click btnPause\nclick btnHome\nframes 120\nclick btnStart\nframes 60");
+		Assert.DoesNotContain("btnZone1/bkg: [ui_checkpoint_btn_locked]", host.Play("show"));
+
+		// one who has reached zone 3 meets its meteors: they fall and blow up
+		GameStart.NewPrefsFile();
+		GameStart.Start();
+		LocalStorage.zoneUnlockedMax = 2;
+		LocalStorage.Save();
+		host = new Host(Environment.GetEnvironmentVariable("PLAYERPREFS_PATH"));
+		host.Play("click btnStart\nclick btnSkip\nframes 60\nclick btnZone2\nframes 60\nclick btnStart\nframes 30\n" + SkipHelp);
+		Drive(host, 2740f);
+		for (int i = 0; i < 60 && Seen(host, "GE_Meteor") == null; i++) host.Play("frames 10");
+		Assert.NotNull(Seen(host, "GE_Meteor"));
+		for (int i = 0; i < 60 && Seen(host, "GE_MeteorExplosion") == null; i++) host.Play("frames 10");
+		Assert.NotNull(Seen(host, "GE_MeteorExplosion"));
+	}
+
+	[Fact]
+	public void G4_ACrashIntoAChasmEndsTheRun()
+	{
+		Host host = new Host();
+		host.Play(ToHangar + GetCoins + HeadStart + "click btnStart\nframes 30\n" + SkipHelp + FallBack);
+		Until(host, "screen: stateGameOverMissions");
+		Assert.StartsWith("screen: stateGameOver", host.Play("click btnNext\nframes 60\nshow"));
+	}
+
+	[Fact]
+	public void G6_DriverReviverRevivesACrashedBuggyOnce()
+	{
+		Host host = new Host();
+		host.Play(ToHangar + GetCoins + "click item2\nclick btnStart\nframes 30\n" + SkipHelp + BackOff);
+		// the new buggy is set down where the run began, and drives off
+		for (int i = 0; i < 30 && Run(host, "x") < -5f; i++) host.Play("frames 10");
+		host.Play("frames 60\npress btnForwardAndTilt\nframes 120\nrelease btnForwardAndTilt");
+		Assert.StartsWith("screen: stateGame", Until(host, "REVIVED"));
+		Assert.True(Run(host, "x") > 0f);
+
+		host.Play(BackOff);
+		Until(host, "screen: stateGameOverMissions");
+	}
+
+	[Fact]
+	public void G7_BestRunComesBackAsAGhost()
+	{
+		Host host = new Host();
+		// the first run backs off the world's start; the next one shows it again as a ghost
+		host.Play(ToRun + SkipHelp + BackOff + "frames 240\nclick btnNext\nframes 60\nclick btnRetry\nframes 120");
+		host.Play("click btnStart\nframes 60");
+		dynamic ghost = Seen(host, "GE_GhostCar");
+		Assert.NotNull(ghost);
+		float from = ghost.transform.position.x;
+		host.Play("frames 120");
+		Assert.True(ghost.transform.position.x < from - 2f);
+	}
+
+	[Fact]
+	public void G8_EveryVehicleDrives()
+	{
+		Host host = new Host();
+		host.Play(ToHangar + "click btnGetCoins\nframes 60\n" + string.Concat(Enumerable.Repeat("click btnDebugBuy\n", 175)) + "click btnBack\nframes 60\nclick btnTabC\n");
+		host.Play("click item1\nclick btnDialogConfirmBuyBuy\nclick item2\nclick btnDialogConfirmBuyBuy\nclick item3\nclick btnDialogConfirmBuyBuy\n");
+		for (int vehicle = 0; vehicle < 4; vehicle++)
+		{
+			host.Play("click btnTabC\nclick item" + vehicle + "\nclick btnStart\nframes 30\n" + (vehicle == 0 ? SkipHelp : "frames 60\n"));
+			Assert.Equal(vehicle == 2 ? "GE_AssaultBuggy" : "MoonBuggy", Buggy(host).GetType().Name);
+			host.Play("press btnForwardAndTilt\nframes 120\nrelease btnForwardAndTilt");
+			Assert.True(Run(host, "distance") > 5f);
+			host.Play("click btnPause\nclick btnHome\nframes 120\nclick btnStart\nframes 60\nclick btnZone0\nframes 60");
+		}
+	}
+
+	// a number of the run's line that show prints ("x", "distance", "fuel", "coins"...)
+	static float Run(Host host, string what)
+	{
+		string line = host.Play("show").Split('\n').First(l => l.StartsWith("run: "));
+		string[] words = line.Split(' ');
+		return float.Parse(words[Array.IndexOf(words, what) + 1].TrimEnd('m'), CultureInfo.InvariantCulture);
+	}
+
+	// what the host shows once it shows the text, a few frames on (a message waits its turn)
+	static string Until(Host host, string text)
+	{
+		string shown = host.Play("show");
+		for (int i = 0; i < 100 && !shown.Contains(text); i++) shown = host.Play("frames 10\nshow");
+		Assert.Contains(text, shown);
+		return shown;
+	}
+
+	// how far the buggy goes in the frames
+	static float Moved(Host host, int frames)
+	{
+		float from = Run(host, "x");
+		host.Play("frames " + frames);
+		return Run(host, "x") - from;
+	}
+
+	// drives on to x as a player does: forward on the ground; in the air the nose kept level, lifted with forward and dropped with brake
+	static void Drive(Host host, float x)
+	{
+		string held = "";
+		for (int i = 0; i < 6000 && Buggy(host).transform.position.x < x; i++)
+		{
+			dynamic buggy = Buggy(host);
+			float tilt = buggy.transform.eulerAngles.z;
+			if (tilt > 180f) tilt -= 360f;
+			string want = buggy.wheelsAreGrounded() || tilt < -15f ? "btnForwardAndTilt" : tilt > 15f ? "btnBreakAndTilt" : "";
+			host.Play(want == held ? "frames 1" : (held != "" ? "release " + held + "\n" : "") + (want != "" ? "press " + want : "frames 1"));
+			held = want;
+		}
+		if (held != "") host.Play("release " + held);
+	}
+
+	// the player's buggy in the host's run
+	static dynamic Buggy(Host host)
+	{
+		dynamic engine = Game(host).GetType("GameEngine").GetProperty("instance").GetValue(null);
+		return engine.getMoonBuggy();
+	}
+
+	// an object of the game's type that the host's scene shows, or null
+	static dynamic Seen(Host host, string type)
+	{
+		Type unityObject = host.Assemblies.First(a => a.GetName().Name == "UnityEngine").GetType("UnityEngine.Object");
+		return unityObject.GetMethod("FindObjectOfType", new Type[] { typeof(Type) }).Invoke(null, new object[] { Game(host).GetType(type) });
+	}
+
+	static Assembly Game(Host host) { return host.Assemblies.First(a => a.GetName().Name == "Assembly-CSharp"); }
+}
