@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
 using Xunit;
@@ -116,6 +117,16 @@ public class MenuJobsTests
 	}
 
 	[Fact]
+	public void M8_APaidPackAddsItsCoins()
+	{
+		Host host = new Host();
+		host.Play(ToHangar + "click btnGetCoins\nframes 60");
+		// the test's own call stands for the player paying at the store
+		host.Assemblies.First(a => a.GetName().Name == "Assembly-CSharp").GetType("GoogleIAB").GetMethod("AllowNextPurchase").Invoke(null, null);
+		Assert.Contains("coins: 20000", host.Play("click item1\nframes 200\nshow"));
+	}
+
+	[Fact]
 	public void M8_WithoutAStoreTheAlertShowsAndGoesBack()
 	{
 		Environment.SetEnvironmentVariable("INTERNET_REACHABILITY", "NotReachable");
@@ -157,7 +168,8 @@ public class MenuJobsTests
 	public void M11_SlidersSetVolumesAndHelpPagesTurn()
 	{
 		Host host = new Host();
-		Assert.Contains("SliderMusic: 0.25", host.Play("click btnSettings\nframes 60\nslide SliderMusic 0.25\nshow"));
+		host.Play("click btnSettings\nframes 60\nslide SliderMusic 0.25");
+		Assert.Contains("SliderMusic: 0.25", new Host(host.prefs).Play("click btnSettings\nframes 60\nshow"));
 		Assert.Contains("_tabViewHelp1/txtTitle: 2. INTERFACE", host.Play("click btnTabB\nclick btnNext\nshow"));
 		Assert.Contains("_tabViewHelp0/txtTitle: 1. THE STORY", host.Play("click btnPrevious\nshow"));
 	}

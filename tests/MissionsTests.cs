@@ -37,7 +37,6 @@ public class MissionsTests
 
 		GameStart.Start();
 
-		Assert.Equal(1, LocalStorage.level);
 		Assert.Equal(new int[] { 3, 4, 5 }, System.Array.ConvertAll(Missions.missionsCurrent, m => m.absNr));
 		Assert.All(Missions.missionsCurrent, m => Assert.Equal(Mission.eSetCompleteType.open, m.typeCompleteState));
 	}

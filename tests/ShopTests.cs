@@ -24,34 +24,15 @@ public class ShopTests
 	[Fact]
 	public void PurchaseIsSavedAndReloaded()
 	{
-		GameStart.NewPrefsFile();
-		GameStart.Start();
-		LocalStorage.coinsTotal = 30000;
+		// the velocity unit and its first engine level, bought in the hangar
+		Host first = new Host();
+		first.Play(MenuJobsTests.ToHangar + "click btnGetCoins\nframes 60\n" + string.Concat(System.Linq.Enumerable.Repeat("click btnDebugBuy\n", 28))
+			+ "click btnBack\nframes 60\nclick btnTabC\nclick item1\nclick btnDialogConfirmBuyBuy\nclick btnTabB\nclick item1\nclick btnDialogConfirmBuyBuy");
 
-		Confirm(Shop.GetVehicleConfig(1).shopItem);
-		Confirm(Shop.vehicleConfig.GetItems(ShopItem.eType.upgrade)[1]);
-		LocalStorage.Save();
-
-		GameStart.Start();
-
-		Assert.Equal(30000 - 25000 - 3000, LocalStorage.coinsTotal);
-		Assert.Equal(ShopVehicleConfig.eType.velocity, Shop.vehicleConfig.type);
-		Assert.Equal(0, Shop.vehicleConfig.shopItem.buyLevel);
-		ShopItem engineLoaded = Shop.vehicleConfig.GetItems(ShopItem.eType.upgrade)[1];
-		Assert.Equal(0, engineLoaded.buyLevel);
-		Assert.Equal(0.2f, engineLoaded.upgradeLevelPercentage);
-		Assert.Single(Shop.vehicleConfig.GetItemsActive(ShopItem.eType.upgrade));
-		Assert.Equal(-1, Shop.GetVehicleConfig(0).GetItems(ShopItem.eType.upgrade)[1].buyLevel);
-	}
-
-	// the steps of the hangar's OnClickConfirmPurchase
-	static void Confirm(ShopItem item)
-	{
-		int coinPrice = item.coinCosts[item.buyLevel + 1];
-		item.buyLevel += 1;
-		item.enabled = true;
-		Shop.SaveData();
-		LocalStorage.coinsTotal -= coinPrice;
-		if (item.type == ShopItem.eType.vehicle) Shop.SetVehicle(item);
+		Host next = new Host(first.prefs);
+		string upgrades = next.Play(MenuJobsTests.ToHangar + "click btnTabB\nshow");
+		Assert.Contains("item1/txtLevel: LEVEL 01", upgrades);
+		Assert.Contains("coins: 0", upgrades);
+		Assert.Contains("item1/txtSwatchLabel: ACTIVATED", next.Play("click btnTabC\nshow"));
 	}
 }

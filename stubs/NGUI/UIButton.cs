@@ -3,29 +3,19 @@ using UnityEngine;
 
 public class UIButton : MonoBehaviour
 {
+	// The mouse comes over, clicks and goes
 	public void Click()
 	{
-		Click(gameObject);
-	}
-
-	public void Press(bool isDown)
-	{
-		Press(gameObject, isDown);
-	}
-
-	// The mouse comes over, clicks and goes
-	public static void Click(GameObject go)
-	{
-		go.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnHover", false, SendMessageOptions.DontRequireReceiver);
+		gameObject.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver);
+		gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		gameObject.SendMessage("OnHover", false, SendMessageOptions.DontRequireReceiver);
 	}
 
 	// The mouse comes over and holds down, or lets go and leaves
-	public static void Press(GameObject go, bool isDown)
+	public void Press(bool isDown)
 	{
-		if (isDown) go.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnPress", isDown, SendMessageOptions.DontRequireReceiver);
-		if (!isDown) go.SendMessage("OnHover", false, SendMessageOptions.DontRequireReceiver);
+		if (isDown) gameObject.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver);
+		gameObject.SendMessage("OnPress", isDown, SendMessageOptions.DontRequireReceiver);
+		if (!isDown) gameObject.SendMessage("OnHover", false, SendMessageOptions.DontRequireReceiver);
 	}
 }

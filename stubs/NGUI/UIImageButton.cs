@@ -1,15 +1,6 @@
-// Stands in for NGUI's UIImageButton: a button drawn with sprites; Click and Press act as on UIButton.
+// Stands in for NGUI's UIImageButton: a button drawn with sprites.
 using UnityEngine;
 
 public class UIImageButton : MonoBehaviour
 {
-	public void Click()
-	{
-		UIButton.Click(gameObject);
-	}
-
-	public void Press(bool isDown)
-	{
-		UIButton.Press(gameObject, isDown);
-	}
 }

@@ -161,32 +161,28 @@ namespace UnityEngine
 			T[] all = GetComponentsInChildren<T>();
 			return all.Length > 0 ? all[0] : null;
 		}
-		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+		public T[] GetComponentsInChildren<T>() where T : Component
 		{
 			List<T> found = new List<T>();
-			if (includeInactive || ActiveChain) Collect(transform, includeInactive, found);
+			if (ActiveChain) Collect(transform, found);
 			return found.ToArray();
 		}
-		static void Collect<T>(Transform t, bool includeInactive, List<T> found) where T : Component
+		static void Collect<T>(Transform t, List<T> found) where T : Component
 		{
-			if (!includeInactive && !t.gameObject.m_active) return;
+			if (!t.gameObject.m_active) return;
 			foreach (Component c in t.gameObject.components)
 				if (c is T) found.Add((T)c);
-			foreach (Transform child in t.children) Collect(child, includeInactive, found);
+			foreach (Transform child in t.children) Collect(child, found);
 		}
 
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			bool received = false;
 			foreach (Component c in components.ToArray())
 			{
 				MonoBehaviour b = c as MonoBehaviour;
-				if (b != null && Player.Call(b, methodName, value)) received = true;
+				if (b != null) Player.Call(b, methodName, value);
 			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 	}
 

@@ -53,7 +53,6 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool enabled = true;
 		public bool isTrigger;
 		PhysicMaterial m_material;
 
@@ -147,7 +146,6 @@ namespace UnityEngine
 		public Vector3 center;
 		public float radius = 0.5f;
 		public float height = 2f;
-		public int direction = 1;
 
 		internal override Shape shape { get { return Shape.Box(transform, center, new Vector3(2f * radius, height, 2f * radius)); } }
 	}
@@ -171,8 +169,6 @@ namespace UnityEngine
 	public struct WheelHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public Vector3 normal;
 		public float forwardSlip;
 	}
 
@@ -184,7 +180,6 @@ namespace UnityEngine
 		public float suspensionDistance = 0.1f;
 		public JointSpring suspensionSpring;
 		public WheelFrictionCurve forwardFriction;
-		public WheelFrictionCurve sidewaysFriction;
 		public float mass = 1f;
 		public float motorTorque;
 		public float brakeTorque;
@@ -207,14 +202,10 @@ namespace UnityEngine
 		public Vector3 point;
 		public Vector3 normal;
 		public float distance;
-
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public struct ContactPoint
 	{
-		public Vector3 point;
-		public Vector3 normal;
 		public Collider thisCollider;
 		public Collider otherCollider;
 	}
@@ -223,13 +214,9 @@ namespace UnityEngine
 	{
 		public ContactPoint[] contacts;
 		public Vector3 relativeVelocity;
-		public Collider collider;
-		public Rigidbody rigidbody;
 
 		// Unity 4's old name for it
 		public Vector3 impactForceSum { get { return relativeVelocity; } }
-		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public static class Physics
@@ -244,7 +231,7 @@ namespace UnityEngine
 		const int iterations = 8;
 
 		// the pairs of colliders that touched at the last step
-		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		internal static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance)
 		{
@@ -314,8 +301,8 @@ namespace UnityEngine
 					contacts.Add(new Contact(a, b, point, normal, depth, dt));
 					Vector3 relative = (owners[j] != null ? owners[j].velocity : Vector3.zero) - owners[i].velocity;
 					string message = entered ? "OnCollisionEnter" : "OnCollisionStay";
-					told.Add((Owner(x, owners[i]), message, Hit(x, y, owners[j], point, normal, relative)));
-					told.Add((Owner(y, owners[j]), message, Hit(y, x, owners[i], point, -normal, -relative)));
+					told.Add((Owner(x, owners[i]), message, Hit(x, y, relative)));
+					told.Add((Owner(y, owners[j]), message, Hit(y, x, -relative)));
 				}
 			}
 			touching = now;
@@ -351,8 +338,6 @@ namespace UnityEngine
 			w.isGrounded = Cast(colliders, shapes, t.TransformPoint(w.center), t.TransformDirection(Vector3.down), w.radius + w.suspensionDistance, ~0, t.root, out hit);
 			w.groundHit = new WheelHit();
 			w.groundHit.collider = hit.collider;
-			w.groundHit.point = hit.point;
-			w.groundHit.normal = hit.normal;
 
 			Rigidbody body = Moving(w.attachedRigidbody);
 			if (body == null) return;
@@ -496,17 +481,13 @@ namespace UnityEngine
 		}
 
 		// what a collider's owner is told of a touch: its collider, the other, and how fast they met
-		static Collision Hit(Collider own, Collider other, Rigidbody otherBody, Vector3 point, Vector3 normal, Vector3 relativeVelocity)
+		static Collision Hit(Collider own, Collider other, Vector3 relativeVelocity)
 		{
 			ContactPoint p = new ContactPoint();
-			p.point = point;
-			p.normal = normal;
 			p.thisCollider = own;
 			p.otherCollider = other;
 			Collision c = new Collision();
 			c.contacts = new ContactPoint[] { p };
-			c.collider = other;
-			c.rigidbody = otherBody;
 			c.relativeVelocity = relativeVelocity;
 			return c;
 		}
@@ -516,7 +497,7 @@ namespace UnityEngine
 
 		static Rigidbody Moving(Rigidbody b) { return b != null && !b.isKinematic ? b : null; }
 
-		// the enabled colliders (and the bodies) on active objects
+		// the colliders (and the bodies) on active objects
 		static void Gather(List<Collider> colliders, List<Rigidbody> bodies)
 		{
 			foreach (GameObject g in Player.objects)
@@ -530,7 +511,7 @@ namespace UnityEngine
 			if (!t.gameObject.m_active) return;
 			foreach (Component c in t.gameObject.components)
 			{
-				if (c is Collider && ((Collider)c).enabled) colliders.Add((Collider)c);
+				if (c is Collider) colliders.Add((Collider)c);
 				if (c is Rigidbody && bodies != null) bodies.Add((Rigidbody)c);
 			}
 			foreach (Transform child in t.children) Gather(child, colliders, bodies);

@@ -49,6 +49,8 @@ namespace UnityEngine
 			Application.openedUrls.Clear();
 			time = 0;
 			fixedAccumulator = 0;
+			inFixedStep = false;
+			Physics.touching.Clear();
 			Time.timeScale = 1f;
 			Time.fixedDeltaTime = 1f / 60f;
 			Time.frameCount = 0;

@@ -6,29 +6,13 @@ namespace UnityEngine
 		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
-	public class Texture2D : Object
-	{
-		public int width;
-		public int height;
-
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
-	}
+	public class Texture2D : Object { }
 
 	public class Material : Object
 	{
 		public Color color = Color.white;
-		internal Renderer owner;
 
 		public Material(Shader shader) { }
-		public Material(Material source)
-		{
-			name = source.name;
-			color = source.color;
-		}
 
 		public void SetColor(string propertyName, Color color)
 		{
@@ -75,22 +59,7 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material sharedMaterial;
-
-		// as Unity, the renderer's own copy of its shared material, made at first use
-		public Material material
-		{
-			get
-			{
-				if (sharedMaterial != null && sharedMaterial.owner != this)
-				{
-					sharedMaterial = new Material(sharedMaterial);
-					sharedMaterial.owner = this;
-				}
-				return sharedMaterial;
-			}
-			set { sharedMaterial = value; }
-		}
+		public Material material;
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -113,7 +82,6 @@ namespace UnityEngine
 	{
 		public float intensity = 1f;
 		public float range = 10f;
-		public Color color = Color.white;
 	}
 
 	public class Camera : Behaviour { }

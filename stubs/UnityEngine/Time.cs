@@ -15,17 +15,14 @@ namespace UnityEngine
 	// xorshift128, as Unity's generator
 	public static class Random
 	{
-		static int m_seed;
 		static uint x, y, z, w;
 
 		static Random() { seed = 0; }
 
 		public static int seed
 		{
-			get { return m_seed; }
 			set
 			{
-				m_seed = value;
 				x = (uint)value;
 				y = x * 1812433253u + 1u;
 				z = y * 1812433253u + 1u;
