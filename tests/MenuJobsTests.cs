@@ -150,7 +150,7 @@ public class MenuJobsTests
 		Host first = new Host();
 		first.Play("click btnLucky\nframes 60\nclick btnBall0\nframes 60");
 		// a day goes by: the saved time of the next free game has come
-		File.WriteAllText(first.prefs, File.ReadAllText(first.prefs).Replace("datenextballs_year\ti\t" + DateTime.Now.Year, "datenextballs_year\ti\t" + (DateTime.Now.Year - 1)));
+		File.WriteAllText(first.prefs, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(first.prefs), "datenextballs_year\ti\t\\d+", "datenextballs_year\ti\t2000"));
 		Assert.Contains("_TR/txtSpaceBallsCount: 001", new Host(first.prefs).Play("click btnLucky\nframes 60\nshow"));
 	}
 
