@@ -25,6 +25,8 @@ public static class Program
 	{
 		Player.Reset();
 
+		// the project's Script Execution Order: the engine runs after the vehicles it replaces and removes
+		Player.executionOrder[typeof(GameEngine)] = 100;
 		Player.RegisterScene(1, MenuScene.Build);
 		Player.RegisterScene(2, GameScene.Build);
 		Application.LoadLevel(1);

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -13,6 +14,8 @@ namespace UnityEngine
 		internal static List<Object> destroys = new List<Object>();
 		static Dictionary<int, Action> scenes = new Dictionary<int, Action>();
 		static Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
+		// the project's Script Execution Order: behaviours of a type set here run after the others, lowest first
+		public static Dictionary<Type, int> executionOrder = new Dictionary<Type, int>();
 		internal static bool loading;
 		static bool inFrame;
 		static int pendingLevel = -1;
@@ -106,7 +109,7 @@ namespace UnityEngine
 			foreach (GameObject g in objects)
 				foreach (Component c in g.components)
 					if (c is MonoBehaviour) all.Add((MonoBehaviour)c);
-			return all;
+			return all.OrderBy(b => executionOrder.TryGetValue(b.GetType(), out int order) ? order : 0).ToList();
 		}
 
 		static void Send(string message)
