@@ -97,7 +97,9 @@ public static class GameScene
 				top.center = new Vector3(0, -0.5f, 0);
 				top.size = new Vector3(20f, 1f, 4f);
 			}
-			go.AddComponent<TrackMesh>();
+			// where a revived buggy is set down: at the piece's start, above its ground (a gap has none)
+			if (!name.Contains("empty")) Scene.Make(go.transform, "revivalPoint").transform.localPosition = new Vector3(-8f, 1f, 0);
+			go.AddComponent<TrackMesh>().revivalPoint = go.transform.Find("revivalPoint");
 		}
 		else if (name.StartsWith("prefab_buggy_"))
 		{
@@ -197,6 +199,7 @@ public static class GameScene
 			// the front part is a second body
 			GameObject front = Scene.Make(go.transform, "front");
 			front.transform.localPosition = new Vector3(1f, 0, 0);
+			front.AddComponent<BoxCollider>().size = new Vector3(1.5f, 0.8f, 1.5f);
 			GE_AssaultFront assaultFront = front.AddComponent<GE_AssaultFront>();
 			assaultFront.rb = front.AddComponent<Rigidbody>();
 			// carried by the body, as its joint would

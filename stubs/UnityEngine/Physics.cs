@@ -495,7 +495,17 @@ namespace UnityEngine
 		// as Unity, a collider's messages go to its body's object, or its own without one
 		static GameObject Owner(Collider c, Rigidbody body) { return body != null ? body.gameObject : c.gameObject; }
 
-		static Rigidbody Moving(Rigidbody b) { return b != null && !b.isKinematic ? b : null; }
+		static Rigidbody Moving(Rigidbody b)
+		{
+			if (b == null || !b.isKinematic) return b;
+			// a kinematic part carried by a body, as by its joint: what it meets pushes that body
+			for (Transform t = b.transform.parent; t != null; t = t.parent)
+			{
+				Rigidbody carrier = t.GetComponent<Rigidbody>();
+				if (carrier != null) return Moving(carrier);
+			}
+			return null;
+		}
 
 		// the colliders (and the bodies) on active objects
 		static void Gather(List<Collider> colliders, List<Rigidbody> bodies)
