@@ -26,9 +26,11 @@ public static class MenuScene
 		hangar.itemPrefab = hangar.transform.Find("btnItem");
 
 		UiState_buyCoins buyCoins = Scene.Screen<UiState_buyCoins>(root, "stateBuyCoins",
-			"btnBack btnDebugBuy _TL/_title _TL/txtCoins Mask/Grid fxCoinTravel fxSpinner "
+			"btnBack _TL/_title _TL/txtCoins Mask/Grid fxCoinTravel fxSpinner "
 			+ "btnItem/txtTitle btnItem/txtTitleSub btnItem/txtPrice btnItem/sprBkg btnItem/sprIcon " + Scene.Each("0 1 2 3 4 5", "btnItem/sprIconMore{0}"));
 		buyCoins.itemPrefab = buyCoins.transform.Find("btnItem");
+		// a debug tool: only a debug build's scene holds it
+		if (Const.IS_DEBUG) Scene.Children(buyCoins.transform, "btnDebugBuy");
 
 		Scene.Screen<UiState_lucky>(root, "stateLucky",
 			"btnBack btnBuyMoreGames _TL/_title _TL/txtCoins _TL/txtIntro _TR/txtSpaceBallsCount txtNextFreeGame fxCoinTravel "

@@ -10,7 +10,6 @@ public class DrivingTests
 	const string ToHangar = MenuJobsTests.ToHangar;
 	const string ToRun = MenuJobsTests.ToRun;
 	const string SkipHelp = MenuJobsTests.SkipHelp;
-	const string GetCoins = "click btnGetCoins\nframes 60\nclick btnDebugBuy\nclick btnDebugBuy\nclick btnBack\nframes 60\n";
 	// the head start sets the buggy down just past zone 1's third chasm: reversing, it falls in
 	const string HeadStart = "click item4\n";
 	const string FallBack = "press btnBreakAndTilt\nframes 240\nrelease btnBreakAndTilt\n";
@@ -42,8 +41,8 @@ public class DrivingTests
 	[Fact]
 	public void G3_CoinsRefuelZoneGateMeteorsAndAFlip()
 	{
-		Host host = new Host();
-		host.Play(ToHangar + GetCoins + HeadStart + "click btnStart\nframes 30\n" + SkipHelp);
+		Host host = Host.With("coinsTotal 1000");
+		host.Play(ToHangar + HeadStart + "click btnStart\nframes 30\n" + SkipHelp);
 		Assert.Equal(0f, Run(host, "coins"));
 
 		// the refuel gate of slot 41 fills the tank on the way to zone 2's gate, coins are picked up
@@ -81,25 +80,34 @@ public class DrivingTests
 	[Fact]
 	public void G4_ACrashIntoAChasmEndsTheRun()
 	{
-		Host host = new Host();
-		host.Play(ToHangar + GetCoins + HeadStart + "click btnStart\nframes 30\n" + SkipHelp + FallBack);
+		Host host = Host.With("coinsTotal 1000");
+		host.Play(ToHangar + HeadStart + "click btnStart\nframes 30\n" + SkipHelp + FallBack);
 		Until(host, "screen: stateGameOverMissions");
 		Assert.StartsWith("screen: stateGameOver", host.Play("click btnNext\nframes 60\nshow"));
 	}
 
 	[Fact]
-	public void G6_DriverReviverRevivesACrashedBuggyOnce()
+	public void G6_DriverReviverRevivesACrashedOrEmptyBuggyOnce()
 	{
-		Host host = new Host();
-		host.Play(ToHangar + GetCoins + "click item2\nclick btnStart\nframes 30\n" + SkipHelp + BackOff);
-		// the new buggy is set down where the run began, and drives off
-		for (int i = 0; i < 30 && Run(host, "x") < -5f; i++) host.Play("frames 10");
-		host.Play("frames 60\npress btnForwardAndTilt\nframes 120\nrelease btnForwardAndTilt");
+		// crashed into the chasm behind the head start, well down the track, it comes back on the piece it last drove on
+		Host host = Host.With("coinsTotal 2000");
+		host.Play(ToHangar + "click item2\n" + HeadStart + "click btnStart\nframes 30\n" + SkipHelp);
+		float start = Run(host, "x");
+		host.Play(FallBack);
 		Assert.StartsWith("screen: stateGame", Until(host, "REVIVED"));
-		Assert.True(Run(host, "x") > 0f);
-
-		host.Play(BackOff);
+		Assert.True(Math.Abs(Run(host, "x") - start) < 20f);
+		// once only
+		host.Play("frames 60\n" + FallBack);
 		Until(host, "screen: stateGameOverMissions");
+
+		// out of fuel, it is revived with a full tank and drives on
+		host = Host.With("coinsTotal 1000");
+		string shown = host.Play(ToHangar + "click item2\nclick btnStart\nframes 30\n" + SkipHelp + "show");
+		for (int i = 0; i < 100 && !shown.Contains("REVIVED"); i++) shown = host.Play("frames 100\nshow");
+		Assert.True(Run(host, "fuel") > 0.9f);
+		host.Play("frames 60\npress btnForwardAndTilt\nframes 300\nrelease btnForwardAndTilt");
+		Assert.StartsWith("screen: stateGame", host.Play("show"));
+		Assert.True(Run(host, "distance") > 10f);
 	}
 
 	[Fact]
@@ -119,8 +127,8 @@ public class DrivingTests
 	[Fact]
 	public void G8_EveryVehicleDrives()
 	{
-		Host host = new Host();
-		host.Play(ToHangar + "click btnGetCoins\nframes 60\n" + string.Concat(Enumerable.Repeat("click btnDebugBuy\n", 175)) + "click btnBack\nframes 60\nclick btnTabC\n");
+		Host host = Host.With("coinsTotal 175000");
+		host.Play(ToHangar + "click btnTabC\n");
 		host.Play("click item1\nclick btnDialogConfirmBuyBuy\nclick item2\nclick btnDialogConfirmBuyBuy\nclick item3\nclick btnDialogConfirmBuyBuy\n");
 		for (int vehicle = 0; vehicle < 4; vehicle++)
 		{
@@ -158,7 +166,7 @@ public class DrivingTests
 	}
 
 	// drives on to x as a player does: forward on the ground; in the air the nose kept level, lifted with forward and dropped with brake
-	static void Drive(Host host, float x)
+	public static void Drive(Host host, float x)
 	{
 		string held = "";
 		for (int i = 0; i < 6000 && Buggy(host).transform.position.x < x; i++)

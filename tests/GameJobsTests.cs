@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Xunit;
 
 // The game's jobs that need no driving (shared/JOBS.md G1, G4, G5), played from the host as a player types them
@@ -19,13 +21,27 @@ public class GameJobsTests
 	[Fact]
 	public void G4_OutOfFuelTheRunEndsThroughMissionsAndResults()
 	{
-		Host host = new Host();
-		string shown = host.Play(ToRun + SkipHelp + "show");
+		// two missions done before; the third is 100 m without boost
+		Host host = Host.With("isCurrentMissionCompletedA 1 isCurrentMissionCompletedB 1");
+		TextWriter error = Console.Error;
+		StringWriter log = new StringWriter();
+		Console.SetError(log);
 		// no one drives: the fuel burns away, the buggy expires
+		string shown = host.Play(ToRun + SkipHelp + "show");
 		for (int i = 0; i < 80 && !shown.StartsWith("screen: stateGameOverMissions"); i++) shown = host.Play("frames 100\nshow");
+		Console.SetError(error);
 		Assert.StartsWith("screen: stateGameOverMissions", shown);
+		Assert.DoesNotContain("Exception", log.ToString());
 		Assert.StartsWith("screen: stateGameOver", host.Play("click btnNext\nframes 60\nshow"));
 		Assert.StartsWith("screen: stateHangar", host.Play("click btnRetry\nframes 120\nshow"));
+
+		// all three done: the rank goes up, pays its reward and brings three new missions
+		host.Play("click btnStart\nframes 90");
+		DrivingTests.Drive(host, 110f);
+		for (int i = 0; i < 80 && !shown.Contains("R:02"); i++) shown = host.Play("frames 100\nshow");
+		Assert.Contains("_R/txtRank: R:02", shown);
+		Assert.Contains("_TL/txtCoins: 1000", host.Play("frames 300\nshow"));
+		foreach (string done in new string[] { "180 METRES DISTANCE IN 30", "3 SECONDS FLYING", "100 METRES WITHOUT" }) Assert.DoesNotContain(done, shown);
 	}
 
 	[Fact]

@@ -7,7 +7,7 @@ using UnityEngine;
 // Starts the game's stores as UiManager.InitBuild does, over a PlayerPrefs file of the test's own
 static class GameStart
 {
-	// a fresh process for this test: an empty PlayerPrefs file, and the game's once-a-session statics as at launch
+	// a fresh process for this test: an empty PlayerPrefs file, and the game's once-a-launch statics as at launch
 	public static void NewPrefsFile()
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "prefs_" + Guid.NewGuid() + ".txt"));
@@ -20,7 +20,7 @@ static class GameStart
 	{
 		Player.Reset();
 		LocalStorage.Init();
-		// the words stay for the process, as Translate.Init runs once a session
+		// the words stay for the process, as Translate.Init runs once a launch
 		if (!Translate.Exists("ldtitle")) Translate.Init(Const.LANGUAGE);
 		Const.INIT_TRANSLATED_VARS();
 		Shop.Init();

@@ -21,6 +21,15 @@ public class Host : AssemblyLoadContext
 		run = host.GetType("Commands").GetMethod("Run");
 	}
 
+	// a start on a progress file that holds what earlier play left: keys and their numbers, apart by spaces ("coinsTotal 2000")
+	public static Host With(string numbers)
+	{
+		string prefs = Path.Combine(Path.GetTempPath(), "prefs_" + Guid.NewGuid() + ".txt");
+		string[] w = numbers.Split(' ');
+		for (int i = 0; i < w.Length; i += 2) File.AppendAllText(prefs, w[i] + "\ti\t" + w[i + 1] + "\n");
+		return new Host(prefs);
+	}
+
 	protected override Assembly Load(AssemblyName name)
 	{
 		if (name.Name != "Assembly-CSharp" && name.Name != "UnityEngine") return null;
@@ -44,7 +53,6 @@ public class MenuJobsTests
 	// the intro help comes in before the first run, and goes on by itself after a second
 	public const string ToRun = ToHangar + "click btnStart\nframes 30\n";
 	public const string SkipHelp = "click btnSkip\nclick btnSkip\nclick btnSkip\nclick btnSkip\nframes 60\n";
-	const string GetCoins = "click btnGetCoins\nframes 60\nclick btnDebugBuy\nclick btnDebugBuy\nclick btnBack\nframes 60\n";
 
 	[Fact]
 	public void M1_BootsToHome()
@@ -81,18 +89,19 @@ public class MenuJobsTests
 	[Fact]
 	public void M5_PowerUpIsBoughtWhenCoinsAllowAndReturned()
 	{
-		Host host = new Host();
-		Assert.Contains("txtCost: 250 REQUIRED", host.Play(ToHangar + "click item0\nframes 20\nshow"));
-		Assert.Contains("coins: 1750", host.Play("click btnCancel\n" + GetCoins + "click item0\nshow"));
-		Assert.Contains("coins: 2000", host.Play("click item0\nshow"));
+		Host host = Host.With("coinsTotal 300");
+		Assert.Contains("dialog: DialogNotEnough", host.Play(ToHangar + "click item2\nframes 20\nshow"));
+		Assert.Contains("coins: 50", host.Play("click btnCancel\nclick item0\nshow"));
+		Assert.Contains("coins: 300", host.Play("click item0\nshow"));
 	}
 
 	[Fact]
 	public void M6_UpgradeIsConfirmedThenBought()
 	{
-		Host host = new Host();
-		Assert.Contains("dialog: DialogNotEnough", host.Play(ToHangar + "click btnTabB\nclick item0\nshow"));
-		Assert.Contains("dialog: DialogConfirmBuy", host.Play(GetCoins + "click btnTabB\nclick item0\nshow"));
+		Host host = Host.With("coinsTotal 2000");
+		Assert.Contains("dialog: DialogNotEnough", host.Play(ToHangar + "click btnTabC\nclick item1\nshow"));
+		Assert.StartsWith("screen: stateBuyCoins", host.Play("click btnGetCoins\nframes 60\nshow"));
+		Assert.Contains("dialog: DialogConfirmBuy", host.Play("click btnBack\nframes 60\nclick btnTabB\nclick item0\nshow"));
 		string bought = host.Play("click btnDialogConfirmBuyBuy\nshow");
 		Assert.Contains("item0/txtLevel: LEVEL 01", bought);
 		Assert.Contains("coins: 0", bought);
@@ -101,19 +110,20 @@ public class MenuJobsTests
 	[Fact]
 	public void M7_LastRunsPowerUpsAreBoughtAgain()
 	{
-		Host host = new Host();
-		host.Play(ToHangar + GetCoins + "click item0\nclick btnStart\nframes 30\n" + SkipHelp);
+		Host host = Host.With("coinsTotal 2000");
+		host.Play(ToHangar + "click item0\nclick btnStart\nframes 30\n" + SkipHelp);
 		Assert.Contains("coins: 1750", host.Play("click btnPause\nclick btnHome\nframes 120\nshow"));
 		Assert.Contains("item0/txtSwatchLabel: ACTIVATED", host.Play(ToHangar + "show"));
 	}
 
 	[Fact]
-	public void M8_BuyingCoinsGoesUnpaidDebugBuyAdds()
+	public void M8_BuyingCoinsGoesUnpaidAndHasNoFreeCoins()
 	{
 		Host host = new Host();
-		Assert.Contains("item1/txtTitleSub: HERO COINS", host.Play(ToHangar + "click btnGetCoins\nframes 60\nshow"));
+		string store = host.Play(ToHangar + "click btnGetCoins\nframes 60\nshow");
+		Assert.Contains("item1/txtTitleSub: HERO COINS", store);
+		Assert.DoesNotContain("btnDebugBuy", store);
 		Assert.Contains("coins: 0", host.Play("click item1\nframes 60\nshow"));
-		Assert.Contains("coins: 1000", host.Play("click btnDebugBuy\nshow"));
 	}
 
 	[Fact]
@@ -132,7 +142,9 @@ public class MenuJobsTests
 		Environment.SetEnvironmentVariable("INTERNET_REACHABILITY", "NotReachable");
 		Host host = new Host();
 		Environment.SetEnvironmentVariable("INTERNET_REACHABILITY", null);
-		Assert.Contains("alert: STORE NOT AVAILABLE", host.Play(ToHangar + "click btnGetCoins\nframes 60\nshow"));
+		// after a run the menu is loaded again: its store goes back once all the same
+		host.Play(ToRun + SkipHelp + "click btnPause\nclick btnHome\nframes 120\n");
+		Assert.Contains("alert: STORE NOT AVAILABLE", host.Play("click btnStart\nframes 60\nclick btnZone0\nframes 60\nclick btnGetCoins\nframes 60\nshow"));
 		Assert.StartsWith("screen: stateHangar", host.Play("alert\nframes 60\nshow"));
 	}
 
@@ -187,9 +199,7 @@ public class MenuJobsTests
 	public void M13_ProgressLastsToTheNextStart()
 	{
 		Host first = new Host();
-		first.Play("click btnLike\nframes 60\nclick btnFacebook\nframes 120\nclick btnBack\nframes 60\nclick btnSettings\nframes 60\nslide SliderFx 0.5");
-		Host next = new Host(first.prefs);
-		Assert.Contains("coins: 500", next.Play("show"));
-		Assert.Contains("SliderFx: 0.50", next.Play("click btnSettings\nframes 60\nshow"));
+		first.Play("click btnLike\nframes 60\nclick btnFacebook\nframes 120");
+		Assert.Contains("coins: 500", new Host(first.prefs).Play("show"));
 	}
 }

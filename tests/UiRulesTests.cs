@@ -58,8 +58,8 @@ public class UiRulesTests
 
 		// the music the inspector gives it
 		UiManager manager = m.gameObject.AddComponent<UiManager>();
-		manager.musicMenu = AudioClip.Create("music_menu", 0, 1, 44100, false);
-		manager.musicGame = AudioClip.Create("music_game", 0, 1, 44100, false);
+		manager.musicMenu = new AudioClip { name = "music_menu" };
+		manager.musicGame = new AudioClip { name = "music_game" };
 	}
 
 	UiState StartMenu()

@@ -1,4 +1,4 @@
-// Stands in for Component, Behaviour, MonoBehaviour and coroutines (Coroutine, WaitForSeconds, WaitForFixedUpdate).
+// Stands in for Component, Behaviour, MonoBehaviour and coroutines (Coroutine).
 using System;
 using System.Collections;
 
@@ -44,39 +44,22 @@ namespace UnityEngine
 		internal bool awake;
 		internal bool started;
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			IEnumerator routine = (IEnumerator)Player.Invoke(this, methodName, value);
-			return Player.StartCoroutine(this, routine, methodName);
-		}
+		public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine); }
 
-		public void StopCoroutine(string methodName) { Player.StopCoroutines(this, methodName); }
-		public void StopAllCoroutines() { Player.StopCoroutines(this, null); }
+		// as in Unity, only a coroutine started by its method's name stops by that name, and the game starts none so
+		public void StopCoroutine(string methodName) { }
+		public void StopAllCoroutines() { Player.StopCoroutines(this); }
 	}
 
 	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal float seconds;
-
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
-
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	// A running coroutine: what it waits for, and who waits for it.
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string name;
 		internal bool done;
 		internal int resumeFrame;
-		internal double resumeTime;
-		internal bool fixedStep;
 		internal Coroutine waitingOn;
 		internal Coroutine waiter;
 
@@ -84,14 +67,12 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (waitingOn != null || fixedStep) return false;
-				return Time.frameCount >= resumeFrame && Player.time >= resumeTime - 1e-6;
+				return waitingOn == null && Time.frameCount >= resumeFrame;
 			}
 		}
 
 		internal void Step()
 		{
-			fixedStep = false;
 			bool more;
 			try
 			{
@@ -109,10 +90,6 @@ namespace UnityEngine
 			}
 			object y = routine.Current;
 			resumeFrame = Time.frameCount + 1;
-			resumeTime = 0;
-			WaitForSeconds w = y as WaitForSeconds;
-			if (w != null) resumeTime = Player.time + w.seconds;
-			fixedStep = y is WaitForFixedUpdate;
 			Coroutine inner = y as Coroutine;
 			if (inner != null && !inner.done)
 			{

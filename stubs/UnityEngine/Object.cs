@@ -91,7 +91,6 @@ namespace UnityEngine
 		internal bool keep;
 
 		public int layer;
-		public string tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
@@ -104,7 +103,6 @@ namespace UnityEngine
 		{
 			name = original.name;
 			layer = original.layer;
-			tag = original.tag;
 			m_active = original.m_active;
 		}
 

@@ -90,8 +90,6 @@ namespace UnityEngine
 				Send("FixedUpdate");
 				Physics.Step(Time.fixedDeltaTime);
 				inFixedStep = false;
-				foreach (Coroutine c in coroutines.ToArray())
-					if (c.fixedStep && !c.done) c.Step();
 			}
 			Object[] due = destroys.ToArray();
 			destroys.Clear();
@@ -185,7 +183,7 @@ namespace UnityEngine
 				if (!active)
 				{
 					if (b.awake && b.enabled) Call(b, "OnDisable", null);
-					StopCoroutines(b, null);
+					StopCoroutines(b);
 				}
 				else if (!b.awake) Wake(b);
 				else if (b.enabled) Call(b, "OnEnable", null);
@@ -214,7 +212,7 @@ namespace UnityEngine
 			if (b != null)
 			{
 				if (b.awake && b.enabled && b.gameObject.activeInHierarchy) Call(b, "OnDisable", null);
-				StopCoroutines(b, null);
+				StopCoroutines(b);
 				if (b.awake) Call(b, "OnDestroy", null);
 			}
 			Component c = o as Component;
@@ -235,12 +233,11 @@ namespace UnityEngine
 			objects.Remove(g);
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			Coroutine c = new Coroutine();
 			c.owner = owner;
 			c.routine = routine;
-			c.name = name;
 			if (!owner.gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
@@ -252,11 +249,10 @@ namespace UnityEngine
 			return c;
 		}
 
-		// name null: all of them; else those started by that name
-		internal static void StopCoroutines(MonoBehaviour owner, string name)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine c in coroutines.ToArray())
-				if (c.owner == (object)owner && (name == null || c.name == name))
+				if (c.owner == (object)owner)
 				{
 					c.done = true;
 					coroutines.Remove(c);
@@ -272,19 +268,13 @@ namespace UnityEngine
 			{
 				object result = m.Invoke(b, m.GetParameters().Length == 1 ? new object[] { value } : null);
 				IEnumerator routine = result as IEnumerator;
-				if (routine != null) StartCoroutine(b, routine, null);
+				if (routine != null) StartCoroutine(b, routine);
 			}
 			catch (TargetInvocationException e)
 			{
 				Report(e.InnerException);
 			}
 			return true;
-		}
-
-		internal static object Invoke(MonoBehaviour b, string method, object value)
-		{
-			MethodInfo m = Find(b.GetType(), method, value != null);
-			return m.Invoke(b, m.GetParameters().Length == 1 ? new object[] { value } : null);
 		}
 
 		static MethodInfo Find(Type type, string name, bool withArgument)

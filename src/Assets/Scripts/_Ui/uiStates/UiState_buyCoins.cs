@@ -34,10 +34,13 @@ public class UiState_buyCoins : UiState
 		Vector4 sMask2 = new Vector4(sMask.clipRange.x,sMask.clipRange.y,hA,sMask.clipRange.w);
 		sMask.clipRange = sMask2;
 		
-		EtceteraAndroidManager.alertButtonClickedEvent += ((string obj) => { UiManager.GoBack();});
+		EtceteraAndroidManager.alertButtonClickedEvent -= OnAlertButtonClicked;
+		EtceteraAndroidManager.alertButtonClickedEvent += OnAlertButtonClicked;
 
 
 	}
+
+	static void OnAlertButtonClicked(string obj){ UiManager.GoBack(); }
 
 	public void GoBackScene(params object[] args){
 		iAp.Cancel();
