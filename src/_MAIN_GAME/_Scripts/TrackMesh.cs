@@ -86,13 +86,14 @@ public class TrackMesh : MonoBehaviour
 	{
 		keep( GameEngine.instance.createStaticClampedTrackSegAtX( transform.position.x , width , height ).gameObject );
 	}
-	//short entrance and exit colliders at the edges, from the flat top towards the neighbours' heights
+	//short entrance and exit colliders at the edges, from the flat top down (or up) to the ground where they start
 	public void setBridgingColliders( float width , float height )
 	{
+		GameEngine ge = GameEngine.instance;
 		float left = transform.position.x - width/2;
 		float right = transform.position.x + width/2;
-		addBridge( left - bridgeWidth , height + (prevNeighborHeight - height) * bridgeWidth / width , left , height );
-		addBridge( right , height , right + bridgeWidth , nextNeighborHeight );
+		addBridge( left - bridgeWidth , ge.getWorldHeightAtX( left - bridgeWidth ) , left , height );
+		addBridge( right , height , right + bridgeWidth , ge.getWorldHeightAtX( right + bridgeWidth ) );
 	}
 	private void addBridge( float x1 , float y1 , float x2 , float y2 )
 	{
