@@ -137,10 +137,18 @@ public static class Commands
 		UiState game = UiManager.GetUiState(UiManager.eStates.stateGame);
 		if (engine != null && engine.getMoonBuggy() != null && game != null)
 		{
-			Vector3 p = engine.getMoonBuggy().transform.position;
+			Transform buggy = engine.getMoonBuggy().transform;
+			Vector3 p = buggy.position;
+			// the nose's angle, up above 0 and down below
+			float tilt = buggy.eulerAngles.z;
+			if (tilt > 180f) tilt -= 360f;
 			UISlider fuel = game.transform.Find("_TL/barFuel").GetComponent<UISlider>();
-			s.Append(string.Format(CultureInfo.InvariantCulture, "run: x {0:0.00} y {1:0.00} distance {2:0}m fuel {3:0.00} boost {4:0.00} coins {5}\n",
-				p.x, p.y, UiManager.game.GetDistance(), fuel.sliderValue, UiManager.game.GetBoostMeterValue(), UiManager.game.GetCoinCount()));
+			s.Append(string.Format(CultureInfo.InvariantCulture, "run: x {0:0.00} y {1:0.00} tilt {2:0.0} distance {3:0}m fuel {4:0.00} boost {5:0.00} coins {6}\n",
+				p.x, p.y, tilt, UiManager.game.GetDistance(), fuel.sliderValue, UiManager.game.GetBoostMeterValue(), UiManager.game.GetCoinCount()));
+
+			// the best run of the zone, racing beside it
+			GE_GhostCar ghost = (GE_GhostCar)UnityEngine.Object.FindObjectOfType(typeof(GE_GhostCar));
+			if (ghost != null) s.Append(string.Format(CultureInfo.InvariantCulture, "ghost: x {0:0.00} y {1:0.00}\n", ghost.transform.position.x, ghost.transform.position.y));
 		}
 		return s.ToString();
 	}

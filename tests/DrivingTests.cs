@@ -109,11 +109,9 @@ public class DrivingTests
 		// the first run backs off the world's start; the next one shows it again as a ghost
 		host.Play(ToRun + SkipHelp + BackOff + "frames 240\nclick btnNext\nframes 60\nclick btnRetry\nframes 120");
 		host.Play("click btnStart\nframes 60");
-		dynamic ghost = Seen(host, "GE_GhostCar");
-		Assert.NotNull(ghost);
-		float from = ghost.transform.position.x;
+		float from = Run(host, "x", "ghost");
 		host.Play("frames 120");
-		Assert.True(ghost.transform.position.x < from - 2f);
+		Assert.True(Run(host, "x", "ghost") < from - 2f);
 	}
 
 	[Fact]
@@ -132,11 +130,15 @@ public class DrivingTests
 		}
 	}
 
-	// a number of the run's line that show prints ("x", "distance", "fuel", "coins"...)
-	static float Run(Host host, string what)
+	// a number of the run's line that show prints ("x", "tilt", "distance", "fuel", "coins"...), or of another of its lines ("ghost")
+	static float Run(Host host, string what, string line = "run")
 	{
-		string line = host.Play("show").Split('\n').First(l => l.StartsWith("run: "));
-		string[] words = line.Split(' ');
+		return Run(host.Play("show"), what, line);
+	}
+
+	static float Run(string shown, string what, string line = "run")
+	{
+		string[] words = shown.Split('\n').First(l => l.StartsWith(line + ": ")).Split(' ');
 		return float.Parse(words[Array.IndexOf(words, what) + 1].TrimEnd('m'), CultureInfo.InvariantCulture);
 	}
 
@@ -157,16 +159,16 @@ public class DrivingTests
 		return Run(host, "x") - from;
 	}
 
-	// drives on to x as a player does: forward on the ground; in the air the nose kept level, lifted with forward and dropped with brake
+	// drives on to x as a player does, reading the tilt from show: forward on the ground; in the air the nose kept level, lifted with forward and dropped with brake
 	static void Drive(Host host, float x)
 	{
 		string held = "";
-		for (int i = 0; i < 6000 && Buggy(host).transform.position.x < x; i++)
+		for (int i = 0; i < 6000; i++)
 		{
-			dynamic buggy = Buggy(host);
-			float tilt = buggy.transform.eulerAngles.z;
-			if (tilt > 180f) tilt -= 360f;
-			string want = buggy.wheelsAreGrounded() || tilt < -15f ? "btnForwardAndTilt" : tilt > 15f ? "btnBreakAndTilt" : "";
+			string shown = host.Play("show");
+			float tilt = Run(shown, "tilt");
+			if (Run(shown, "x") >= x) break;
+			string want = Buggy(host).wheelsAreGrounded() || tilt < -15f ? "btnForwardAndTilt" : tilt > 15f ? "btnBreakAndTilt" : "";
 			host.Play(want == held ? "frames 1" : (held != "" ? "release " + held + "\n" : "") + (want != "" ? "press " + want : "frames 1"));
 			held = want;
 		}
