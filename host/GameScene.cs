@@ -89,13 +89,21 @@ public static class GameScene
 			// a slot of track: the mesh it bends, and an lsa medal where the name says so
 			Scene.Make(go.transform, "mesh").AddComponent<MeshFilter>().mesh = Scene.FlatMesh();
 			if (name.EndsWith("_LSA")) Coin(Scene.Make(go.transform, "lsaMedal"));
-			// a piece that brings its own colliders stands on a flat top across its slot; the empty ones are gaps,
-			// and the random and cave pieces lie on the terrain's colliders
-			if (!name.Contains("empty") && !name.StartsWith("prefab_tm_typeA_0") && !name.Contains("caveMid") && !name.Contains("caveExit"))
+			// a piece that brings its own colliders stands on a flat top across its slot, and the random and cave pieces lie on the
+			// terrain's colliders; an empty piece is a chasm: a rim that kicks up a little, a gap of 8 and a ledge on; a ramp rises
+			// across its slot to a lip, as high as its name says
+			if (name.Contains("empty"))
 			{
-				BoxCollider top = Scene.Make(go.transform, "ground").AddComponent<BoxCollider>();
-				top.center = new Vector3(0, -0.5f, 0);
-				top.size = new Vector3(20f, 1f, 4f);
+				Top(go.transform, -10f, 0, -7f, 0.75f);
+				Top(go.transform, 1f, 0, 10f, 0);
+			}
+			else if (name.ToLower().Contains("ramp"))
+			{
+				Top(go.transform, -10f, 0, 10f, name.Contains("mega") ? 5f : name.Contains("tiny") ? 1f : name.Contains("small") ? 2f : 3f);
+			}
+			else if (!name.StartsWith("prefab_tm_typeA_0") && !name.Contains("caveMid") && !name.Contains("caveExit"))
+			{
+				Top(go.transform, -10f, 0, 10f, 0);
 			}
 			go.AddComponent<TrackMesh>();
 		}
@@ -131,9 +139,9 @@ public static class GameScene
 		}
 		else if (name.StartsWith("prefab_roof"))
 		{
-			// the cave's ceiling, half a slot long, high over the coins below it
+			// the cave's ceiling, half a slot long, high over the coins below it and over a buggy where the ground under it rises
 			BoxCollider roof = Scene.Make(go.transform, "collider_roof").AddComponent<BoxCollider>();
-			roof.center = new Vector3(0, 12f, 0);
+			roof.center = new Vector3(0, 16f, 0);
 			roof.size = new Vector3(10f, 1f, 4f);
 		}
 		else if (name.StartsWith("prefab_ghostCar_"))
@@ -174,6 +182,18 @@ public static class GameScene
 			Scene.Link(go.AddComponent<GE_ZoneFX>());
 		}
 		return go.transform;
+	}
+
+	// a piece's ground: a box, its top from (x1, y1) to (x2, y2) on the piece
+	static void Top(Transform piece, float x1, float y1, float x2, float y2)
+	{
+		Vector3 along = new Vector3(x2 - x1, y2 - y1, 0);
+		GameObject go = Scene.Make(piece, "ground");
+		go.transform.localPosition = new Vector3((x1 + x2) / 2, (y1 + y2) / 2, 0);
+		go.transform.localRotation = Quaternion.Euler(0, 0, Mathf.Atan2(along.y, along.x) * Mathf.Rad2Deg);
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.center = new Vector3(0, -0.5f, 0);
+		box.size = new Vector3(along.magnitude, 1f, 4f);
 	}
 
 	// a coin: its value comes from its name, it is collected by a trigger

@@ -43,11 +43,11 @@ public class DrivingTests
 	public void G3_CoinsRefuelZoneGateMeteorsAndAFlip()
 	{
 		Host host = new Host();
-		host.Play(ToHangar + GetCoins + HeadStart + "click btnStart\nframes 30\n" + SkipHelp);
+		host.Play(ToRun + SkipHelp);
 		Assert.Equal(0f, Run(host, "coins"));
 
-		// the refuel gate of slot 41 fills the tank on the way to zone 2's gate, coins are picked up
-		Drive(host, 815f);
+		// from zone 1's start over its three chasms, the refuel gate of slot 41 fills the tank on the way to zone 2's gate, coins are picked up
+		Drive(host, 815f, 250f, 530f, 650f);
 		float fuel = Run(host, "fuel");
 		Drive(host, 830f);
 		Assert.True(Run(host, "fuel") > fuel + 0.3f);
@@ -60,17 +60,15 @@ public class DrivingTests
 		host.Play("press btnForwardAndTilt");
 		Until(host, "BACK FLIP");
 
-		// zone 2 is open now
+		// zone 2 is open now: from its start over its chasms to zone 3's gate
 		host.Play("click btnPause\nclick btnHome\nframes 120\nclick btnStart\nframes 60");
 		Assert.DoesNotContain("btnZone1/bkg: [ui_checkpoint_btn_locked]", host.Play("show"));
+		host.Play("click btnZone1\nframes 60\nclick btnStart\nframes 90");
+		Drive(host, 2640f, 1550f, 1790f, 2570f);
+		Until(host, "ZONE 03");
 
 		// one who has reached zone 3 meets its meteors: they fall and blow up
-		GameStart.NewPrefsFile();
-		GameStart.Start();
-		LocalStorage.zoneUnlockedMax = 2;
-		LocalStorage.Save();
-		host = new Host(Environment.GetEnvironmentVariable("PLAYERPREFS_PATH"));
-		host.Play("click btnStart\nclick btnSkip\nframes 60\nclick btnZone2\nframes 60\nclick btnStart\nframes 30\n" + SkipHelp);
+		host.Play("click btnPause\nclick btnHome\nframes 120\nclick btnStart\nframes 60\nclick btnZone2\nframes 60\nclick btnStart\nframes 90");
 		Drive(host, 2740f);
 		for (int i = 0; i < 60 && Seen(host, "GE_Meteor") == null; i++) host.Play("frames 10");
 		Assert.NotNull(Seen(host, "GE_Meteor"));
@@ -159,20 +157,27 @@ public class DrivingTests
 		return Run(host, "x") - from;
 	}
 
-	// drives on to x as a player does, reading the tilt from show: forward on the ground; in the air the nose kept level, lifted with forward and dropped with brake
-	static void Drive(Host host, float x)
+	// drives on to x as a player does, reading the tilt from show: forward on the ground, boosting there over the 40 m before each chasm (where its piece starts);
+	// in the air the nose kept level, lifted with forward and dropped with brake
+	static void Drive(Host host, float x, params float[] chasms)
 	{
 		string held = "";
-		for (int i = 0; i < 6000; i++)
+		bool boosting = false;
+		for (int i = 0; i < 20000; i++)
 		{
 			string shown = host.Play("show");
-			float tilt = Run(shown, "tilt");
-			if (Run(shown, "x") >= x) break;
-			string want = Buggy(host).wheelsAreGrounded() || tilt < -15f ? "btnForwardAndTilt" : tilt > 15f ? "btnBreakAndTilt" : "";
-			host.Play(want == held ? "frames 1" : (held != "" ? "release " + held + "\n" : "") + (want != "" ? "press " + want : "frames 1"));
+			float at = Run(shown, "x"), tilt = Run(shown, "tilt");
+			if (at >= x) break;
+			bool grounded = Buggy(host).wheelsAreGrounded();
+			string want = grounded || tilt < -15f ? "btnForwardAndTilt" : tilt > 15f ? "btnBreakAndTilt" : "";
+			bool boost = grounded && chasms.Any(c => at > c - 40f && at < c);
+			string play = (want != held && held != "" ? "release " + held + "\n" : "") + (want != held && want != "" ? "press " + want + "\n" : "")
+				+ (boost != boosting ? (boost ? "press" : "release") + " btnBoostAndTilt\n" : "");
+			host.Play(play == "" ? "frames 1" : play.TrimEnd('\n'));
 			held = want;
+			boosting = boost;
 		}
-		if (held != "") host.Play("release " + held);
+		host.Play((held != "" ? "release " + held + "\n" : "") + (boosting ? "release btnBoostAndTilt" : ""));
 	}
 
 	// the player's buggy in the host's run
