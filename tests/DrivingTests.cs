@@ -41,12 +41,12 @@ public class DrivingTests
 	[Fact]
 	public void G3_CoinsRefuelZoneGateMeteorsAndAFlip()
 	{
-		Host host = Host.With("coinsTotal 1000");
-		host.Play(ToHangar + HeadStart + "click btnStart\nframes 30\n" + SkipHelp);
+		Host host = new Host();
+		host.Play(ToRun + SkipHelp);
 		Assert.Equal(0f, Run(host, "coins"));
 
-		// the refuel gate of slot 41 fills the tank on the way to zone 2's gate, coins are picked up
-		Drive(host, 815f);
+		// from zone 1's start over its three chasms, the refuel gate of slot 41 fills the tank on the way to zone 2's gate, coins are picked up
+		Drive(host, 815f, 250f, 530f, 650f);
 		float fuel = Run(host, "fuel");
 		Drive(host, 830f);
 		Assert.True(Run(host, "fuel") > fuel + 0.3f);
@@ -59,17 +59,15 @@ public class DrivingTests
 		host.Play("press btnForwardAndTilt");
 		Until(host, "BACK FLIP");
 
-		// zone 2 is open now
+		// zone 2 is open now: from its start over its chasms to zone 3's gate
 		host.Play("click btnPause\nclick btnHome\nframes 120\nclick btnStart\nframes 60");
 		Assert.DoesNotContain("btnZone1/bkg: [ui_checkpoint_btn_locked]", host.Play("show"));
+		host.Play("click btnZone1\nframes 60\nclick btnStart\nframes 90");
+		Drive(host, 2640f, 1550f, 1790f, 2570f);
+		Until(host, "ZONE 03");
 
 		// one who has reached zone 3 meets its meteors: they fall and blow up
-		GameStart.NewPrefsFile();
-		GameStart.Start();
-		LocalStorage.zoneUnlockedMax = 2;
-		LocalStorage.Save();
-		host = new Host(Environment.GetEnvironmentVariable("PLAYERPREFS_PATH"));
-		host.Play("click btnStart\nclick btnSkip\nframes 60\nclick btnZone2\nframes 60\nclick btnStart\nframes 30\n" + SkipHelp);
+		host.Play("click btnPause\nclick btnHome\nframes 120\nclick btnStart\nframes 60\nclick btnZone2\nframes 60\nclick btnStart\nframes 90");
 		Drive(host, 2740f);
 		for (int i = 0; i < 60 && Seen(host, "GE_Meteor") == null; i++) host.Play("frames 10");
 		Assert.NotNull(Seen(host, "GE_Meteor"));
@@ -89,15 +87,15 @@ public class DrivingTests
 	[Fact]
 	public void G6_DriverReviverRevivesACrashedOrEmptyBuggyOnce()
 	{
-		// crashed into the chasm behind the head start, well down the track, it comes back on the piece it last drove on
-		Host host = Host.With("coinsTotal 2000");
-		host.Play(ToHangar + "click item2\n" + HeadStart + "click btnStart\nframes 30\n" + SkipHelp);
-		float start = Run(host, "x");
+		// crashed well down the track, reversing into the first chasm, it comes back on the piece it last drove on
+		Host host = Host.With("coinsTotal 1000");
+		host.Play(ToHangar + "click item2\nclick btnStart\nframes 30\n" + SkipHelp);
+		Drive(host, 300f, 250f);
 		host.Play(FallBack);
 		Assert.StartsWith("screen: stateGame", Until(host, "REVIVED"));
-		Assert.True(Math.Abs(Run(host, "x") - start) < 20f);
-		// once only
-		host.Play("frames 60\n" + FallBack);
+		Assert.InRange(Run(host, "x"), 200f, 300f);
+		// once only: unboosted, it falls into the chasm ahead
+		host.Play("frames 60\npress btnForwardAndTilt\nframes 300\nrelease btnForwardAndTilt");
 		Until(host, "screen: stateGameOverMissions");
 
 		// out of fuel, it is revived with a full tank and drives on
@@ -117,11 +115,9 @@ public class DrivingTests
 		// the first run backs off the world's start; the next one shows it again as a ghost
 		host.Play(ToRun + SkipHelp + BackOff + "frames 240\nclick btnNext\nframes 60\nclick btnRetry\nframes 120");
 		host.Play("click btnStart\nframes 60");
-		dynamic ghost = Seen(host, "GE_GhostCar");
-		Assert.NotNull(ghost);
-		float from = ghost.transform.position.x;
+		float from = Run(host, "x", "ghost");
 		host.Play("frames 120");
-		Assert.True(ghost.transform.position.x < from - 2f);
+		Assert.True(Run(host, "x", "ghost") < from - 2f);
 	}
 
 	[Fact]
@@ -140,11 +136,15 @@ public class DrivingTests
 		}
 	}
 
-	// a number of the run's line that show prints ("x", "distance", "fuel", "coins"...)
-	static float Run(Host host, string what)
+	// a number of the run's line that show prints ("x", "tilt", "distance", "fuel", "coins"...), or of another of its lines ("ghost")
+	static float Run(Host host, string what, string line = "run")
 	{
-		string line = host.Play("show").Split('\n').First(l => l.StartsWith("run: "));
-		string[] words = line.Split(' ');
+		return Run(host.Play("show"), what, line);
+	}
+
+	static float Run(string shown, string what, string line = "run")
+	{
+		string[] words = shown.Split('\n').First(l => l.StartsWith(line + ": ")).Split(' ');
 		return float.Parse(words[Array.IndexOf(words, what) + 1].TrimEnd('m'), CultureInfo.InvariantCulture);
 	}
 
@@ -165,20 +165,27 @@ public class DrivingTests
 		return Run(host, "x") - from;
 	}
 
-	// drives on to x as a player does: forward on the ground; in the air the nose kept level, lifted with forward and dropped with brake
-	public static void Drive(Host host, float x)
+	// drives on to x as a player does, reading the tilt from show: forward on the ground, boosting there over the 40 m before each chasm (where its piece starts);
+	// in the air the nose kept level, lifted with forward and dropped with brake
+	public static void Drive(Host host, float x, params float[] chasms)
 	{
 		string held = "";
-		for (int i = 0; i < 6000 && Buggy(host).transform.position.x < x; i++)
+		bool boosting = false;
+		for (int i = 0; i < 20000; i++)
 		{
-			dynamic buggy = Buggy(host);
-			float tilt = buggy.transform.eulerAngles.z;
-			if (tilt > 180f) tilt -= 360f;
-			string want = buggy.wheelsAreGrounded() || tilt < -15f ? "btnForwardAndTilt" : tilt > 15f ? "btnBreakAndTilt" : "";
-			host.Play(want == held ? "frames 1" : (held != "" ? "release " + held + "\n" : "") + (want != "" ? "press " + want : "frames 1"));
+			string shown = host.Play("show");
+			float at = Run(shown, "x"), tilt = Run(shown, "tilt");
+			if (at >= x) break;
+			bool grounded = Buggy(host).wheelsAreGrounded();
+			string want = grounded || tilt < -15f ? "btnForwardAndTilt" : tilt > 15f ? "btnBreakAndTilt" : "";
+			bool boost = grounded && chasms.Any(c => at > c - 40f && at < c);
+			string play = (want != held && held != "" ? "release " + held + "\n" : "") + (want != held && want != "" ? "press " + want + "\n" : "")
+				+ (boost != boosting ? (boost ? "press" : "release") + " btnBoostAndTilt\n" : "");
+			host.Play(play == "" ? "frames 1" : play.TrimEnd('\n'));
 			held = want;
+			boosting = boost;
 		}
-		if (held != "") host.Play("release " + held);
+		host.Play((held != "" ? "release " + held + "\n" : "") + (boosting ? "release btnBoostAndTilt" : ""));
 	}
 
 	// the player's buggy in the host's run
