@@ -98,14 +98,18 @@ public class DrivingTests
 		host.Play("frames 60\npress btnForwardAndTilt\nframes 300\nrelease btnForwardAndTilt");
 		Until(host, "screen: stateGameOverMissions");
 
-		// out of fuel, it is revived with a full tank and drives on
+		// out of fuel, standing just ahead of its piece's revival point (forward and brake held together), it is revived with a full tank and drives on
 		host = Host.With("coinsTotal 1000");
-		string shown = host.Play(ToHangar + "click item2\nclick btnStart\nframes 30\n" + SkipHelp + "show");
-		for (int i = 0; i < 100 && !shown.Contains("REVIVED"); i++) shown = host.Play("frames 100\nshow");
+		string shown = host.Play(ToHangar + "click item2\nclick btnStart\nframes 30\n" + SkipHelp + "press btnForwardAndTilt\npress btnBreakAndTilt\nshow");
+		for (int i = 0; i < 100 && !shown.Contains("OUT OF FUEL"); i++) shown = host.Play("frames 100\nshow");
+		host.Play("release btnForwardAndTilt\nrelease btnBreakAndTilt");
+		Until(host, "REVIVED");
+		host.Play("frames 40");
 		Assert.True(Run(host, "fuel") > 0.9f);
-		host.Play("frames 60\npress btnForwardAndTilt\nframes 300\nrelease btnForwardAndTilt");
-		Assert.StartsWith("screen: stateGame", host.Play("show"));
-		Assert.True(Run(host, "distance") > 10f);
+		float x = Run(host, "x");
+		host.Play("press btnForwardAndTilt\nframes 300");
+		Assert.StartsWith("screen: stateGame\n", host.Play("show"));
+		Assert.True(Run(host, "x") > x + 5f);
 	}
 
 	[Fact]

@@ -82,6 +82,7 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToArray())
 				if (!c.done && c.ready) c.Step();
 			Send("LateUpdate");
+			DestroyDue();
 			fixedAccumulator += Time.deltaTime;
 			while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6)
 			{
@@ -91,14 +92,20 @@ namespace UnityEngine
 				Physics.Step(Time.fixedDeltaTime);
 				inFixedStep = false;
 			}
-			Object[] due = destroys.ToArray();
-			destroys.Clear();
-			foreach (Object d in due) DestroyNow(d);
+			DestroyDue();
 			inFrame = false;
 			if (pendingLevel >= 0) Load();
 			time += Time.deltaTime;
 			Time.realtimeSinceStartup += 1f / 60f;
 			Time.frameCount++;
+		}
+
+		// what was passed to Object.Destroy is gone after the Update loop and after the fixed steps, as in Unity
+		static void DestroyDue()
+		{
+			Object[] due = destroys.ToArray();
+			destroys.Clear();
+			foreach (Object d in due) DestroyNow(d);
 		}
 
 		static List<MonoBehaviour> Behaviours()
