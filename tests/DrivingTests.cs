@@ -14,7 +14,7 @@ public class DrivingTests
 	const string HeadStart = "click item4\n";
 	const string FallBack = "press btnBreakAndTilt\nframes 240\nrelease btnBreakAndTilt\n";
 	// reversing off the start of the world, the buggy blows up
-	const string BackOff = "press btnBreakAndTilt\nframes 300\nrelease btnBreakAndTilt\n";
+	public const string BackOff = "press btnBreakAndTilt\nframes 300\nrelease btnBreakAndTilt\n";
 
 	[Fact]
 	public void G2_ForwardDrivesBrakeReversesBoostPushes()
@@ -82,6 +82,10 @@ public class DrivingTests
 		host.Play(ToHangar + HeadStart + "click btnStart\nframes 30\n" + SkipHelp + FallBack);
 		Until(host, "screen: stateGameOverMissions");
 		Assert.StartsWith("screen: stateGameOver", host.Play("click btnNext\nframes 60\nshow"));
+		// home from the results banks the run's coins too
+		string home = host.Play("click btnHome\nframes 120\nshow");
+		Assert.StartsWith("screen: stateHome", home);
+		Assert.DoesNotContain("coins: 0\n", home);
 	}
 
 	[Fact]

@@ -24,7 +24,7 @@ public class UiState_gameOver : UiState {
 	public override void Init(){
 
 		AddEvent("btnRetry", UiButtonEventLink.eTypes.onClick, OnClickRetry);
-		AddEvent("btnHome", UiButtonEventLink.eTypes.onClick, Goto, UiManager.eStates.stateHome);
+		AddEvent("btnHome", UiButtonEventLink.eTypes.onClick, OnClickHome);
 
 		transform.Find("_BL/btnShareForCoins").gameObject.SetActive(false);
 		transform.Find("_BL/sprCoinTiny").gameObject.SetActive(false);
@@ -53,6 +53,14 @@ public class UiState_gameOver : UiState {
 		RegisterFinalScores();
 		
 		UiManager.Goto(UiManager.eStates.stateHangar);
+
+	}
+
+	void OnClickHome(params object[] args) {
+
+		RegisterFinalScores();
+
+		UiManager.Goto(UiManager.eStates.stateHome);
 
 	}
 
