@@ -68,7 +68,7 @@ public class Missions {
         Save();
     }
 
-    private static Mission GetMission(int nr, int rankNr) {
+    private static Mission GetMission(int nr, int rankNr, int savedIdxType = -1) {
         List<int> possibilities;
 
         List<int> possibilities0 = new List<int>();
@@ -111,7 +111,7 @@ public class Missions {
         }
 
         int idx = UnityEngine.Random.Range(0, possibilities.Count);
-        int idxType = possibilities[idx];
+        int idxType = savedIdxType >= 0 ? savedIdxType : possibilities[idx];
         Mission result = missionTemplates[idxType].Clone();
 
         result.SetIndex(rankNr);
@@ -122,19 +122,24 @@ public class Missions {
     }
 
     private static void Load() {
-        missionsCurrent[0] = GetMission(LocalStorage.currentMissionA, LocalStorage.level);
-        missionsCurrent[1] = GetMission(LocalStorage.currentMissionB, LocalStorage.level);
-        missionsCurrent[2] = GetMission(LocalStorage.currentMissionC, LocalStorage.level);
+        missionsCurrent[0] = GetMission(LocalStorage.currentMissionA, LocalStorage.level, LocalStorage.getVal("currentMissionTypeA", -1));
+        missionsCurrent[1] = GetMission(LocalStorage.currentMissionB, LocalStorage.level, LocalStorage.getVal("currentMissionTypeB", -1));
+        missionsCurrent[2] = GetMission(LocalStorage.currentMissionC, LocalStorage.level, LocalStorage.getVal("currentMissionTypeC", -1));
 
         missionsCurrent[0].SetComplete(LocalStorage.isCurrentMissionCompletedA? Mission.eSetCompleteType.closed : Mission.eSetCompleteType.open);
         missionsCurrent[1].SetComplete(LocalStorage.isCurrentMissionCompletedB ? Mission.eSetCompleteType.closed : Mission.eSetCompleteType.open);
         missionsCurrent[2].SetComplete(LocalStorage.isCurrentMissionCompletedC ? Mission.eSetCompleteType.closed : Mission.eSetCompleteType.open);
+        //keep the picked types, so the next load has the same missions
+        Save();
     }
 
     public static void Save() {
         LocalStorage.currentMissionA = missionsCurrent[0].absNr;
         LocalStorage.currentMissionB = missionsCurrent[1].absNr;
         LocalStorage.currentMissionC = missionsCurrent[2].absNr;
+        LocalStorage.setVal("currentMissionTypeA", GetMissionTempleteIdx(missionsCurrent[0].type));
+        LocalStorage.setVal("currentMissionTypeB", GetMissionTempleteIdx(missionsCurrent[1].type));
+        LocalStorage.setVal("currentMissionTypeC", GetMissionTempleteIdx(missionsCurrent[2].type));
 
         LocalStorage.isCurrentMissionCompletedA = missionsCurrent[0].typeCompleteState == Mission.eSetCompleteType.closed;
         LocalStorage.isCurrentMissionCompletedB = missionsCurrent[1].typeCompleteState == Mission.eSetCompleteType.closed;

@@ -42,6 +42,14 @@ public class GameJobsTests
 		Assert.Contains("_R/txtRank: R:02", shown);
 		Assert.Contains("_TL/txtCoins: 1000", host.Play("frames 300\nshow"));
 		foreach (string done in new string[] { "180 METRES DISTANCE IN 30", "3 SECONDS FLYING", "100 METRES WITHOUT" }) Assert.DoesNotContain(done, shown);
+
+		// all three done and skipped at once, the rank still goes up: the next results start at rank 2
+		host = Host.With("isCurrentMissionCompletedA 1 isCurrentMissionCompletedB 1 isCurrentMissionCompletedC 1");
+		shown = host.Play(ToRun + SkipHelp + DrivingTests.BackOff + "show");
+		for (int i = 0; i < 80 && !shown.StartsWith("screen: stateGameOverMissions"); i++) shown = host.Play("frames 10\nshow");
+		shown = host.Play("click btnNext\nframes 60\nclick btnRetry\nframes 120\nclick btnStart\nframes 90\n" + DrivingTests.BackOff + "show");
+		for (int i = 0; i < 80 && !shown.StartsWith("screen: stateGameOverMissions"); i++) shown = host.Play("frames 10\nshow");
+		Assert.Contains("_R/txtRank: R:02", shown);
 	}
 
 	[Fact]

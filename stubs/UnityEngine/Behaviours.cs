@@ -46,8 +46,9 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine); }
 
-		// as in Unity, only a coroutine started by its method's name stops by that name, and the game starts none so
-		public void StopCoroutine(string methodName) { }
+		// as in Unity, only a coroutine started by its method's name stops by that name
+		public Coroutine StartCoroutine(string methodName) { return Player.StartCoroutine(this, (IEnumerator)Player.Find(GetType(), methodName, false).Invoke(this, null), methodName); }
+		public void StopCoroutine(string methodName) { Player.StopCoroutines(this, methodName); }
 		public void StopAllCoroutines() { Player.StopCoroutines(this); }
 	}
 
@@ -58,6 +59,7 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
+		internal string methodName;
 		internal bool done;
 		internal int resumeFrame;
 		internal Coroutine waitingOn;

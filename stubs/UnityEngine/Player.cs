@@ -240,11 +240,12 @@ namespace UnityEngine
 			objects.Remove(g);
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName = null)
 		{
 			Coroutine c = new Coroutine();
 			c.owner = owner;
 			c.routine = routine;
+			c.methodName = methodName;
 			if (!owner.gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
@@ -256,10 +257,10 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner)
+		internal static void StopCoroutines(MonoBehaviour owner, string methodName = null)
 		{
 			foreach (Coroutine c in coroutines.ToArray())
-				if (c.owner == (object)owner)
+				if (c.owner == (object)owner && (methodName == null || c.methodName == methodName))
 				{
 					c.done = true;
 					coroutines.Remove(c);
@@ -284,7 +285,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		static MethodInfo Find(Type type, string name, bool withArgument)
+		internal static MethodInfo Find(Type type, string name, bool withArgument)
 		{
 			(Type, string, bool) key = (type, name, withArgument);
 			MethodInfo found;

@@ -47,7 +47,7 @@ public class UiState_gameOverMissions : UiState {
 
 		UiManager.StopGameSfx ();
 
-		StartCoroutine (IOnMissionSequence ());
+		StartCoroutine ("IOnMissionSequence");
 	}
 
 
@@ -269,6 +269,9 @@ public class UiState_gameOverMissions : UiState {
 						Missions.missionsCurrent[i].SetComplete(Mission.eSetCompleteType.closed);
 					}
 				}
+				//skipped before the sequence levelled up
+				LocalStorage.level ++;
+				Missions.GetNew3Missions ();
 			}
 			
 			if(mCountMissionsCompleted == 3){
