@@ -93,6 +93,11 @@ public class MenuJobsTests
 		Assert.Contains("dialog: DialogNotEnough", host.Play(ToHangar + "click item2\nframes 20\nshow"));
 		Assert.Contains("coins: 50", host.Play("click btnCancel\nclick item0\nshow"));
 		Assert.Contains("coins: 300", host.Play("click item0\nshow"));
+
+		// returned on the velocity unit, it is off for the rover too
+		host = Host.With("coinsTotal 25250");
+		host.Play(ToHangar + "click btnTabC\nclick item1\nclick btnDialogConfirmBuyBuy\nclick btnTabA\nclick item0\nclick item0");
+		Assert.DoesNotContain("item0/txtSwatchLabel: ACTIVATED", host.Play("click btnTabC\nclick item0\nclick btnTabA\nshow"));
 	}
 
 	[Fact]

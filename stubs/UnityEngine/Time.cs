@@ -10,6 +10,7 @@ namespace UnityEngine
 
 		public static float time { get { return (float)Player.time; } }
 		public static float deltaTime { get { return Player.inFixedStep ? fixedDeltaTime : timeScale / 60f; } }
+		public static float unscaledDeltaTime { get { return 1f / 60f; } }
 	}
 
 	// xorshift128, as Unity's generator

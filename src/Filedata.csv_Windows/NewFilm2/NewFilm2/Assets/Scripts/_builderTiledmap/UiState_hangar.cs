@@ -774,8 +774,18 @@ public class UiState_hangar : UiState
                     // calc
                     sItem.enabled = false;
                     LocalStorage.coinsTotal += sItem.coinCosts[sItem.buyLevel];
-                    // reset buyLevel
-                    sItem.buyLevel = -1;
+                    // reset buyLevel: for ALL Vehicles, as it was bought
+                    foreach (ShopVehicleConfig sVConfig in Shop.items_vehicleConfigs)
+                    {
+                        foreach (ShopItem si in sVConfig.GetItems(ShopItem.eType.consumable))
+                        {
+                            if (si.id == sItem.id)
+                            {
+                                si.buyLevel = -1;
+                                si.enabled = false;
+                            }
+                        }
+                    }
 
                     // save state
                     Shop.SaveData();
@@ -965,7 +975,7 @@ public class UiState_hangar : UiState
         Debug.Log("CONFIRM PURCHASE");
 
         // set level get coins and set view
-        if (this.confirm_sItem != null && this.confirm_goId != null && this.confirm_txtCoins != null) {
+        if (this.confirm_sItem != null && this.confirm_goId != null && this.confirm_txtCoins != null && this.transform.Find("Mask/Grid/" + this.confirm_goId) != null) {
             
             // get coin price
             int coinPrice = confirm_sItem.coinCosts[confirm_sItem.buyLevel + 1];
