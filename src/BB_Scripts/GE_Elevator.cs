@@ -24,7 +24,7 @@ private float platFormY;
 	void Update () {
 
     if(Time.timeScale == 0){return;}
-    float adjust = Time.deltaTime / 0.0166666675f;
+    float adjust = Time.unscaledDeltaTime / 0.0166666675f;
     adjust *= Time.timeScale;
 	
 	pSin+=pSinF*adjust;

@@ -18,7 +18,7 @@ public ParticleSystem pJetB;
 	void Update () {
 
     if(Time.timeScale == 0){return;}
-    float adjust = Time.deltaTime / 0.0166666675f;
+    float adjust = Time.unscaledDeltaTime / 0.0166666675f;
     adjust *= Time.timeScale;
     
     

@@ -19,7 +19,7 @@ public float speed = -1.0f;
 	void Update () {
 
 	if(Time.timeScale == 0){return;}
-    float adjust = Time.deltaTime / 0.0166666675f;
+    float adjust = Time.unscaledDeltaTime / 0.0166666675f;
     adjust *= Time.timeScale;
     
    

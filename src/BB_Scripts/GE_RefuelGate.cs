@@ -48,7 +48,7 @@ private float lightP = 2f;
 	void Update () {
 	
    
-    float adjust = Time.deltaTime / 0.0166666675f;
+    float adjust = Time.unscaledDeltaTime / 0.0166666675f;
     adjust *= Time.timeScale;
     
    

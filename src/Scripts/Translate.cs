@@ -292,7 +292,7 @@ public class Translate
 			}
 			else
 			{
-				return dictionary[id].ToUpper();
+				return dictionary[id];
 			}
 		}
 		return string.Empty;
@@ -300,7 +300,7 @@ public class Translate
 	
 	public static bool Exists(string id)
 	{
-		return dictionary.ContainsKey(id);
+		return dictionary.ContainsKey(id.ToLower());
 	}
 	
 	public static string FormatNumber(int inp)

@@ -18,7 +18,7 @@ public float lifespan = 180;
 
 	 if(Time.timeScale == 0){return;}
 	
-    float adjust = Time.deltaTime / 0.0166666675f;
+    float adjust = Time.unscaledDeltaTime / 0.0166666675f;
     adjust *= Time.timeScale;
     if(adjust > 2.5f){adjust = 2.5f;}
     lifespan -= adjust;

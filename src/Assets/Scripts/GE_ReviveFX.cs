@@ -20,7 +20,7 @@ private float lifespan = 10*10;
 	
 	    if(Time.timeScale == 0){return;}
 	
-    float adjust = Time.deltaTime / 0.0166666675f;
+    float adjust = Time.unscaledDeltaTime / 0.0166666675f;
     adjust *= Time.timeScale;
     
     lifespan -= adjust;

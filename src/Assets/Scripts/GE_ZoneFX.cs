@@ -39,7 +39,7 @@ MoonBuggy buggy = GameEngine.instance.getMoonBuggy();
 
 
   if(Time.timeScale == 0){return;}
-    float adjust = Time.deltaTime / 0.0166666675f;
+    float adjust = Time.unscaledDeltaTime / 0.0166666675f;
     adjust *= Time.timeScale;
     lifespan-= adjust;
     

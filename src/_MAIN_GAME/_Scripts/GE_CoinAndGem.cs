@@ -82,7 +82,7 @@ public class CollectableCoin : MonoBehaviour
 		}
 
 		
-		float spd = Time.deltaTime / 0.016666668f;
+		float spd = Time.unscaledDeltaTime / 0.016666668f;
 		spd *= Time.timeScale;
 
 		

@@ -68,7 +68,7 @@ public class GE_CoinCollectFX : MonoBehaviour
 		}
 
 		
-		float spd = Time.deltaTime / 0.016666668f;
+		float spd = Time.unscaledDeltaTime / 0.016666668f;
 
 		spd *= Time.timeScale;
 

@@ -63,7 +63,7 @@ public class GE_ExplodedBuggy : MonoBehaviour
 			return;
 		}
 
-		float spd = Time.deltaTime / 0.016666668f;
+		float spd = Time.unscaledDeltaTime / 0.016666668f;
 
 		spd *= Time.timeScale;
 

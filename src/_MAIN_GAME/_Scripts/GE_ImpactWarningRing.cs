@@ -27,7 +27,7 @@ public class GE_ImpactWarningRing : MonoBehaviour
 		}
 
 		
-		float spd = Time.deltaTime / 0.016666668f;
+		float spd = Time.unscaledDeltaTime / 0.016666668f;
 		spd *= Time.timeScale;
 		
 		if (spd > 2.5f){

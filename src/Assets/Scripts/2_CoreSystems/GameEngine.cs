@@ -428,7 +428,7 @@ public partial class GameEngine : CoreSystem {
 		foreach( TrackMesh _tmp in trackMeshPieces)
 		{
 			_tmp.clearCoins();
-			Destroy(_tmp);
+			Destroy(_tmp.gameObject);
 		}
 		trackMeshPieces.Clear();
 		//meteors

@@ -239,7 +239,7 @@ public class GE_AssaultBuggy : MoonBuggy {
 		if(Time.timeScale == 0)
 			return;
 		
-		float deltaP = Time.deltaTime/0.01666666666f;
+		float deltaP = Time.unscaledDeltaTime/0.01666666666f;
 		deltaP *= Time.timeScale;
 		if(deltaP > 2.5f)
 			deltaP = 2.5f; //dont allow too much speed build up when changing frame rate

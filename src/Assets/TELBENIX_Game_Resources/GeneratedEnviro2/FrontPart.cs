@@ -33,7 +33,7 @@ public class GE_AssaultFront : MonoBehaviour {
 		if(Time.timeScale == 0)
 			return;
 		
-		float deltaP = Time.deltaTime/0.01666666666f;
+		float deltaP = Time.unscaledDeltaTime/0.01666666666f;
 		deltaP *= Time.timeScale;
 		lastDeltaP = deltaP;
 		

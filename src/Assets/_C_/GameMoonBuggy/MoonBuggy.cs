@@ -1923,7 +1923,7 @@ public class MoonBuggy : MonoBehaviour
             return;
         }
 
-        float deltaP = Time.deltaTime / (1f / 60f);
+        float deltaP = Time.unscaledDeltaTime / (1f / 60f);
         deltaP *= Time.timeScale;
         lastDeltaP = deltaP;
 

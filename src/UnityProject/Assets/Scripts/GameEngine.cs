@@ -19,9 +19,9 @@ public partial class GameEngine : CoreSystem
 
         // normalize your delta time with the idea of 0.0166666 being "one", most of the time
         // there should be little difference. An easier way of thinking about it is:  approx 1/60 of a second 
-        float d = (Time.deltaTime / 0.016666668f);
+        float d = (Time.unscaledDeltaTime / 0.016666668f);
 
-        // adjust for time scale (deltaTime is not adjusted)
+        // adjust for time scale (unscaledDeltaTime is not adjusted)
         d *= Time.timeScale;
 
         // if buggy has been destroyed, we can't run the game at all

@@ -58,11 +58,9 @@ public class UiState_levelSelect : UiState
 			if (star[i]) special++;
 		}
 		transform.Find("_TL/txtLsaCoins").GetComponent<UILabel>().text = special.ToString() + "/9";
-		if (special == 0) {
-			transform.Find("_TL/txtLsaCoins").gameObject.SetActive(false);
-			transform.Find("_TL/sprLsaCoinBig").gameObject.SetActive(false);
-			transform.Find("_TL/txtLsaCoinsLabel").gameObject.SetActive(false);
-		}
+		transform.Find("_TL/txtLsaCoins").gameObject.SetActive(special != 0);
+		transform.Find("_TL/sprLsaCoinBig").gameObject.SetActive(special != 0);
+		transform.Find("_TL/txtLsaCoinsLabel").gameObject.SetActive(special != 0);
 		
 	 	InitLevelSelect();
 

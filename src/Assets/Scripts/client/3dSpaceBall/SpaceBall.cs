@@ -35,7 +35,7 @@ public class SpaceBall : MonoBehaviour
 			verts[2] = mesh.vertices[mesh.triangles[iFace * 3 + 2]] * meshScale;
 			meshFilter.mesh.vertices = verts;
 			meshFilter.mesh.triangles = new int[]{0,1,2};
-			meshFilter.mesh.normals = new Vector3[]{mesh.normals[iFace * 3], mesh.normals[iFace * 3 + 1], mesh.normals[iFace * 3 + 2]};
+			meshFilter.mesh.normals = new Vector3[]{mesh.normals[mesh.triangles[iFace * 3]], mesh.normals[mesh.triangles[iFace * 3 + 1]], mesh.normals[mesh.triangles[iFace * 3 + 2]]};
 			meshFilter.mesh.uv = new Vector2[]{Vector2.zero,Vector2.zero,Vector2.zero};
 			
 			MeshRenderer meshRenderer = kid.AddComponent<MeshRenderer>();
