@@ -97,7 +97,9 @@ public class MenuJobsTests
 		// returned on the velocity unit, it is off for the rover too
 		host = Host.With("coinsTotal 25250");
 		host.Play(ToHangar + "click btnTabC\nclick item1\nclick btnDialogConfirmBuyBuy\nclick btnTabA\nclick item0\nclick item0");
-		Assert.DoesNotContain("item0/txtSwatchLabel: ACTIVATED", host.Play("click btnTabC\nclick item0\nclick btnTabA\nshow"));
+		string rover = host.Play("click btnTabC\nclick item0\nclick btnTabA\nshow");
+		Assert.Contains("coins: 250", rover);
+		Assert.DoesNotContain("item0/txtSwatchLabel: ACTIVATED", rover);
 	}
 
 	[Fact]
