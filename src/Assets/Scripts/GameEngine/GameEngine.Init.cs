@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Scripts;
 using Pathfinding.Serialization.JsonFx;
 using P31RestKit;
 
