@@ -14,7 +14,7 @@ public class GE_ImpactWarningRing : MonoBehaviour
 	void Start ()
 	{
 		
-		inner = (GameObject)transform.GetChild (0).gameObject;
+		inner = transform.GetChild (0).gameObject;
 		
 		transform.localScale = new Vector3 (expScale, expScale, expScale);
 	}

@@ -21,7 +21,7 @@ private float lightP = 2f;
    exitFXC.transform.localScale = new Vector3(0.001f,1,1);
    exitFXD.transform.localScale = new Vector3(0.001f,1,1);
    
-   if(GameEngine.instance.currentPerformanceSetting == 2){
+   if(GameEngine.instance.currentPerformanceSetting == GameEngine.LOW_PERFORMANCE){
    Destroy(flashingLight);
    flashingLight = null;
    }

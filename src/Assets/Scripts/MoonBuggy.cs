@@ -1858,13 +1858,13 @@ public class MoonBuggy : MonoBehaviour
 
             if (Mathf.Abs(hit.forwardSlip) > 0.5f)
             {
-                float retVal = 100;
+                float maxEmission = 100;
 
-                float adjustEmission = hit.forwardSlip * retVal; // diff 0 ~ 100
-                if (adjustEmission > retVal)
-                    adjustEmission = retVal;
-                if (adjustEmission < -retVal)
-                    adjustEmission = -retVal;
+                float adjustEmission = hit.forwardSlip * maxEmission; // diff 0 ~ 100
+                if (adjustEmission > maxEmission)
+                    adjustEmission = maxEmission;
+                if (adjustEmission < -maxEmission)
+                    adjustEmission = -maxEmission;
 
                 wheelParticles.emissionRate = Mathf.Abs(adjustEmission);
 

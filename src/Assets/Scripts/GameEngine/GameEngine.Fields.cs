@@ -443,7 +443,7 @@ public partial class GameEngine : CoreSystem
     // in the tunnel!
 
     private bool revivalPointIsInNonClampedCave = false;
-    private bool revivalPointIsIsClamped = false;
+    private bool revivalPointIsClamped = false;
 
     //Music pitch shift
 

@@ -179,8 +179,8 @@ public partial class GameEngine : CoreSystem
 		
 		addTerrainTypeSwitch(spawnIndex+36,terrainType.smoothEasy);
 		
-		addManualTrackSlot(spawnIndex+37, prefab_tm_typeA_bigCraterBA, false, CLAMP, false);
-		addManualTrackSlot(spawnIndex+38, prefab_tm_typeA_bigCraterBB_LSA, false, CLAMP, false);
+		addManualTrackSlot(spawnIndex+37, prefab_tm_typeA_bigCraterBA, HAS_COLLIDERS_ALREADY, CLAMP, false);
+		addManualTrackSlot(spawnIndex+38, prefab_tm_typeA_bigCraterBB_LSA, HAS_COLLIDERS_ALREADY, CLAMP, false);
 		
 		addTerrainTypeSwitch(spawnIndex+39,terrainType.mediumHills);
 		
@@ -1388,18 +1388,18 @@ public partial class GameEngine : CoreSystem
 		//initialize array of clamped slots so when clamping during loop
 		//we won't be seeing clamped slots if they are not counted at this time
 		clampedSlots = new int[manualSlots.Count];
-		int hash = 0;
+		int index = 0;
 		
 		foreach (KeyValuePair<int, TMInfo> slot in manualSlots)
 		{
 			if(slot.Value.clamped == true)
 			{
-				clampedSlots[hash] = slot.Key;
+				clampedSlots[index] = slot.Key;
 			} else
 			{
-				clampedSlots[hash] = -1;
+				clampedSlots[index] = -1;
 			}
-			hash++;
+			index++;
 		}
 		
 		//determine lastmanual input
@@ -1416,11 +1416,11 @@ public partial class GameEngine : CoreSystem
 		float accumulatedOffset = 0;
 		
 		GEData_TerrainSwitch tsPrev = null;
-		GEData_TerrainSwitch tsCurrr = null;
+		GEData_TerrainSwitch tsCurr = null;
 		
 		foreach( KeyValuePair<int, GEData_TerrainSwitch> ts in terrainTypeSwitches)
 		{
-			tsCurrr = ts.Value;
+			tsCurr = ts.Value;
 			
 			if(tsPrev != null)
 			{
@@ -1434,7 +1434,7 @@ public partial class GameEngine : CoreSystem
 				{
 					if(slot != -1)
 					{
-						if(tsCurrr.slotX > slot) {
+						if(tsCurr.slotX > slot) {
 							o -= trackMeshPieceWidth;
 						}
 					}
@@ -1443,7 +1443,7 @@ public partial class GameEngine : CoreSystem
 				
 				float terrainHeightPrev = 0;
 				float terrainHeightCurr = 0;
-				float xPos = (float)tsCurrr.slotX*trackMeshPieceWidth-trackMeshPieceWidth/2;
+				float xPos = (float)tsCurr.slotX*trackMeshPieceWidth-trackMeshPieceWidth/2;
 				
 				//first determine the base height that we shuold be an 
 				switch((terrainType)tsPrev.terrainType)
@@ -1470,7 +1470,7 @@ public partial class GameEngine : CoreSystem
 					terrainHeightPrev = GEData_ProceduralHeight.getHeightAtX_steepDownhill(xPos+o);
 					break;
 				}
-				switch((terrainType)tsCurrr.terrainType)
+				switch((terrainType)tsCurr.terrainType)
 				{
 				case GameEngine.terrainType.smoothEasy:
 					terrainHeightCurr = GEData_ProceduralHeight.getHeightAtX_smoothEasy(xPos+o);
@@ -1502,9 +1502,9 @@ public partial class GameEngine : CoreSystem
 				accumulatedOffset += matchHeight;
 				
 				//update the object in the dictionary, so the track matches up
-				tsCurrr.heightOffset = accumulatedOffset;
+				tsCurr.heightOffset = accumulatedOffset;
 			}
-			tsPrev = tsCurrr;
+			tsPrev = tsCurr;
 		}
 		
 		float xPs = 0f;

@@ -102,29 +102,29 @@ public partial class GameEngine : CoreSystem
 			case -1:
 				// black of space unusable track, do nothing here, but switch tm's should take care of that
 				break;
-			case 0:		// default easy smaller hills
+			case (int)terrainType.smoothEasy:		// default easy smaller hills
 				simplyScript.heightMethod = new TrackMesh.d_getDeformationHeight(GEData_ProceduralHeight.getHeightAtX_smoothEasy);
 				break;
-			case 2:		// wave of medium hills
+			case (int)terrainType.mediumHills:		// wave of medium hills
 
 				simplyScript.heightMethod = new TrackMesh.d_getDeformationHeight(GEData_ProceduralHeight.getHeightAtX_mediumHills);
 				break;
-			case 1:		// big hills single sine
+			case (int)terrainType.bigHills:		// big hills single sine
 
 				simplyScript.heightMethod = new TrackMesh.d_getDeformationHeight(GEData_ProceduralHeight.getHeightAtX_bigHills);
 				break;
-			case 3:		// high rollers sputtering fast easing out over big hills and in over time
+			case (int)terrainType.highRollers:		// high rollers sputtering fast easing out over big hills and in over time
 
 				simplyScript.heightMethod = new TrackMesh.d_getDeformationHeight(GEData_ProceduralHeight.getHeightAtX_highRollers);
 				break;
-			case 4:		// roller coaster low ripples, track a caving in trench sloping all gradient in a direction
+			case (int)terrainType.lowRipples:		// roller coaster low ripples, track a caving in trench sloping all gradient in a direction
 
 				simplyScript.heightMethod = new TrackMesh.d_getDeformationHeight(GEData_ProceduralHeight.getHeightAtX_lowRipples);
 				break;
-			case 5:		// big mountains
+			case (int)terrainType.hellaMountains:		// big mountains
 				simplyScript.heightMethod = new TrackMesh.d_getDeformationHeight(GEData_ProceduralHeight.getHeightAtX_hellaMountains);
 				break;
-			case 6:		// sharp downhill
+			case (int)terrainType.steepDownHill:		// sharp downhill
 				simplyScript.heightMethod = new TrackMesh.d_getDeformationHeight(GEData_ProceduralHeight.getHeightAtX_steepDownhill);
 				break;
 		}
@@ -330,8 +330,8 @@ public partial class GameEngine : CoreSystem
 		} else {
 			scriptAdjustments.adjustColors();
 
-			float flatHeight = inX*trackMeshPieceWidth-trackMeshPieceWidth/2;
-			float flatWorldHeightJumpoff = getWorldHeightAtX(flatHeight);
+			float jumpoffX = inX*trackMeshPieceWidth-trackMeshPieceWidth/2;
+			float flatWorldHeightJumpoff = getWorldHeightAtX(jumpoffX);
 
 			if(clampTop) {
 				scriptAdjustments.setClampedStraightCollider(trackMeshPieceWidth, flatWorldHeightJumpoff);

@@ -242,17 +242,17 @@ public partial class GameEngine : CoreSystem
 
          for (int i = 0; i < neededGround; i++)
         {
-            bool needsGround = false;
+            bool hasGround = false;
             foreach (GE_SceneryObj ground in bgGround)
             {
                 if ((int)ground.transform.position.x == neededGroundLocations[i])
                 {
-                    needsGround = true;
+                    hasGround = true;
                     ground.neededFrameID = engineFrameID;
                 }
             }
 
-            if (!needsGround)
+            if (!hasGround)
             {
                 GE_SceneryObj g = createGroundSlabAtLocation(neededGroundLocations[i]);
                 g.neededFrameID = engineFrameID;
@@ -303,17 +303,17 @@ public partial class GameEngine : CoreSystem
 
          for (int i = 0; i < neededBG; i++)
         {
-            bool needsBG = false;
+            bool hasBG = false;
             foreach (GE_SceneryObj bg in bgMountains)
             {
                 if ((int)bg.transform.position.x == neededBGLocations[i])
                 {
-                    needsBG = true;
+                    hasBG = true;
                     bg.neededFrameID = engineFrameID;
                 }
             }
 
-            if (!needsBG)
+            if (!hasBG)
             {
                 GE_SceneryObj g = createBGMountainAtLocation(neededBGLocations[i]);
                 g.neededFrameID = engineFrameID;
@@ -324,16 +324,16 @@ public partial class GameEngine : CoreSystem
 
         // kill any older background objects that aren't needed
         // first, build a list, then remove them (so we don't modify the collection while iterating it)
-        List<GE_SceneryObj> genericRemoval2 = new List<GE_SceneryObj>();
+        List<GE_SceneryObj> mountainRemoval = new List<GE_SceneryObj>();
         foreach (GE_SceneryObj bg in bgMountains)
         {
             if (bg.neededFrameID != engineFrameID)
-                genericRemoval2.Add(bg);
+                mountainRemoval.Add(bg);
         }
 
 
         // and do removals
-        foreach (GE_SceneryObj bg in genericRemoval2)
+        foreach (GE_SceneryObj bg in mountainRemoval)
         {
             bgMountains.Remove(bg);
             Destroy(bg.gameObject);
@@ -744,11 +744,11 @@ public partial class GameEngine : CoreSystem
 
                 if (aboveTM.isClamped)
                 {
-                    revivalPointIsIsClamped = true;
+                    revivalPointIsClamped = true;
                 }
                 else
                 {
-                    revivalPointIsIsClamped = false;
+                    revivalPointIsClamped = false;
                 }
             }
         }
@@ -1131,7 +1131,7 @@ public partial class GameEngine : CoreSystem
                 {
                     buggyBornAt = new Vector3(v1.x, getWorldHeightAtX(v1.x) + 2.4f, 0f);
                 }
-                else if (revivalPointIsIsClamped)
+                else if (revivalPointIsClamped)
                 {
                     buggyBornAt = new Vector3(v1.x, v1.y + 1.5f, 0f);
                 }

@@ -482,8 +482,8 @@ public partial class GameEngine : CoreSystem {
 		buggyExpiredTimer = 0f;
 		
 		//create the exploded parts
-		Transform groundTrans = (Transform)Instantiate(prefab_explodedBuggy, mbMoonBuggy.transform.position, mbMoonBuggy.transform.rotation);
-		mbExplodedBuggy = groundTrans.gameObject.GetComponent<GE_ExplodedBuggy>();
+		Transform explodedTrans = (Transform)Instantiate(prefab_explodedBuggy, mbMoonBuggy.transform.position, mbMoonBuggy.transform.rotation);
+		mbExplodedBuggy = explodedTrans.gameObject.GetComponent<GE_ExplodedBuggy>();
 		
 		//give the exploded buggy parts a push in current 
 		mbExplodedBuggy.applyForce( mbMoonBuggy.rb.velocity );
@@ -722,8 +722,8 @@ public partial class GameEngine : CoreSystem {
 	//function to perform initial population of free track segs (that wrap the player as they move forward, into new slots)
 	public TrackSegmentCollider createTrackSegAtX( float xOffset )
 	{
-		GameObject a = new GameObject("trackSeg");
-		TrackSegmentCollider theTrackSeg = a.AddComponent<TrackSegmentCollider>();
+		GameObject go = new GameObject("trackSeg");
+		TrackSegmentCollider theTrackSeg = go.AddComponent<TrackSegmentCollider>();
 		theTrackSeg.initCollider(segLen);	//<- 5 is a good geometry segment size, but there are speed holes on transitions between these particular seg types
 		
 		setTrackSegTransformsAtX(xOffset,theTrackSeg);
@@ -731,8 +731,8 @@ public partial class GameEngine : CoreSystem {
 	}
 	public TrackSegmentCollider createStaticClampedTrackSegAtX( float xOffset , float inWidth , float inHeight)
 	{
-		GameObject a = new GameObject("trackSeg");
-		TrackSegmentCollider theTrackSeg = a.AddComponent<TrackSegmentCollider>();
+		GameObject go = new GameObject("trackSeg");
+		TrackSegmentCollider theTrackSeg = go.AddComponent<TrackSegmentCollider>();
 		theTrackSeg.initCollider(inWidth);	
 		theTrackSeg.transform.position = new Vector3( xOffset , inHeight , 0f );
 		
@@ -768,13 +768,13 @@ public partial class GameEngine : CoreSystem {
 		
 
 
-		Transform barbieTransform = (Transform)Instantiate(
+		Transform meteorTrans = (Transform)Instantiate(
 							prefab_meteor,
 							new Vector3( baseMeteorX , getWorldHeightAtX( baseMeteorX ) , 0f)+offset,
 							Quaternion.identity);
 					
 		
-		GE_Meteor theStone = barbieTransform.GetComponent<GE_Meteor>();
+		GE_Meteor theStone = meteorTrans.GetComponent<GE_Meteor>();
 		
 
 		//randomize the start + target position
@@ -906,10 +906,10 @@ public partial class GameEngine : CoreSystem {
 		
 		//instantiate the new object
 		Vector3 loc = new Vector3( inX , getWorldHeightAtX(inX)-yOffset , inZ*zFactor + zOffset);
-		Transform groundTrans = (Transform)Instantiate(newTrans, loc, Quaternion.identity);
+		Transform sceneryTrans = (Transform)Instantiate(newTrans, loc, Quaternion.identity);
 		
 		//add it to our scenery array
-		GE_SceneryObj tbo = groundTrans.gameObject.GetComponent<GE_SceneryObj>();
+		GE_SceneryObj tbo = sceneryTrans.gameObject.GetComponent<GE_SceneryObj>();
 		tbo.transform.Rotate( new Vector3( 0f , percentChanceToSwap * Random.Range(-40f,40f) ,0f ) );
 		bgObjects.Add(tbo);
 		return tbo;

@@ -13,7 +13,7 @@ public class SpaceBall : MonoBehaviour
 		position = new Vector3(transform.position.x,transform.position.y,transform.position.z);
 		seed = Random.value;
 		Mesh mesh = GetComponent<MeshFilter>().mesh;
-		Material materiale = GetComponent<MeshRenderer>().material;
+		Material material = GetComponent<MeshRenderer>().material;
 		int nrFaces = mesh.triangles.Length / 3;
 		float meshScale = transform.localScale.x;
 		goFaces = new GameObject[nrFaces];
@@ -39,7 +39,7 @@ public class SpaceBall : MonoBehaviour
 			meshFilter.mesh.uv = new Vector2[]{Vector2.zero,Vector2.zero,Vector2.zero};
 			
 			MeshRenderer meshRenderer = kid.AddComponent<MeshRenderer>();
-			meshRenderer.material = materiale;
+			meshRenderer.material = material;
 			
 			Rigidbody rb = kid.AddComponent<Rigidbody>();
 			rb.mass = 20;
@@ -98,7 +98,7 @@ public class SpaceBall : MonoBehaviour
 
 	private float SinCurve (float t, float off)
 	{
-		return (Mathf.Sin (((Time.time + off) % t) / t * 6.2831855f) - 0.5f) / 0.5f;
+		return (Mathf.Sin (((Time.time + off) % t) / t * Mathf.PI * 2f) - 0.5f) / 0.5f;
 	}
 
 }
