@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Settings of the build, addresses and the coin values of the game
-/// Values no source gives are the plainest ones, and say so
+/// Placeholder values are the plainest ones, and say so
 /// </summary>
 public class Const
 {
@@ -48,7 +48,7 @@ public class Const
 	#endregion
 
 	#region Accounts and addresses
-	// the accounts are not in the sources: empty ones
+	// the accounts are not set here: empty ones
 	public static string GOOGLE_ANALYTICS_ACCOUNT_ID = string.Empty;
 	public static string GOOGLE_ANALYTICS_DOMAIN = string.Empty;
 	public static string ANDROID_PUBLIC_KEY = string.Empty;

@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// Hero coins paid for distance and stunts
-/// No amounts are given in the sources or the texts: these are plain round ones
+/// No amounts are given in the texts: these are plain round ones
 /// </summary>
 public class GameEconomy
 {
