@@ -35,7 +35,7 @@ public class Missions {
         missionTemplates.Add(new Mission(uniqueUses, type, valStart, valIncrement, typeOperator, translateIdDescription, sprId));
     }
 
-    private static Mission GetMissionTemplete(Mission.eType type) {
+    private static Mission GetMissionTemplate(Mission.eType type) {
         foreach (Mission m in missionTemplates) {
             if (m.type == type) {
                 return m;
@@ -45,8 +45,8 @@ public class Missions {
         return missionTemplates[0];
     }
 
-    private static int GetMissionTempleteIdx(Mission.eType type) {
-        Mission tpl = GetMissionTemplete(type);
+    private static int GetMissionTemplateIdx(Mission.eType type) {
+        Mission tpl = GetMissionTemplate(type);
         return missionTemplates.IndexOf(tpl);
     }
 
@@ -72,25 +72,25 @@ public class Missions {
         List<int> possibilities;
 
         List<int> possibilities0 = new List<int>();
-        possibilities0.Add(GetMissionTempleteIdx(Mission.eType.collectCoins));
-        possibilities0.Add(GetMissionTempleteIdx(Mission.eType.distanceWithoutCoins));
-        possibilities0.Add(GetMissionTempleteIdx(Mission.eType.distanceInTime30s));
-        possibilities0.Add(GetMissionTempleteIdx(Mission.eType.distanceInTime60s));
+        possibilities0.Add(GetMissionTemplateIdx(Mission.eType.collectCoins));
+        possibilities0.Add(GetMissionTemplateIdx(Mission.eType.distanceWithoutCoins));
+        possibilities0.Add(GetMissionTemplateIdx(Mission.eType.distanceInTime30s));
+        possibilities0.Add(GetMissionTemplateIdx(Mission.eType.distanceInTime60s));
 
 
         List<int> possibilities1 = new List<int>();
-        possibilities1.Add(GetMissionTempleteIdx(Mission.eType.stuntForward));
-        possibilities1.Add(GetMissionTempleteIdx(Mission.eType.stuntBackwards));
-        possibilities1.Add(GetMissionTempleteIdx(Mission.eType.stuntTimeAir));
-        possibilities1.Add(GetMissionTempleteIdx(Mission.eType.stuntTimeWheelie));
+        possibilities1.Add(GetMissionTemplateIdx(Mission.eType.stuntForward));
+        possibilities1.Add(GetMissionTemplateIdx(Mission.eType.stuntBackwards));
+        possibilities1.Add(GetMissionTemplateIdx(Mission.eType.stuntTimeAir));
+        possibilities1.Add(GetMissionTemplateIdx(Mission.eType.stuntTimeWheelie));
 
         List<int> possibilities2 = new List<int>();
-        possibilities2.Add(GetMissionTempleteIdx(Mission.eType.skillDistanceAboveTrack));
-        possibilities2.Add(GetMissionTempleteIdx(Mission.eType.distanceWithoutBoost));
+        possibilities2.Add(GetMissionTemplateIdx(Mission.eType.skillDistanceAboveTrack));
+        possibilities2.Add(GetMissionTemplateIdx(Mission.eType.distanceWithoutBoost));
         //only if wackyExplode has not been used yet
         if (! LocalStorage.missionWackyExplodeUsed)
         {
-            possibilities2.Add(GetMissionTempleteIdx(Mission.eType.wackyExplode));
+            possibilities2.Add(GetMissionTemplateIdx(Mission.eType.wackyExplode));
         }
 
         int offset = nr % 3;
@@ -137,9 +137,9 @@ public class Missions {
         LocalStorage.currentMissionA = missionsCurrent[0].absNr;
         LocalStorage.currentMissionB = missionsCurrent[1].absNr;
         LocalStorage.currentMissionC = missionsCurrent[2].absNr;
-        LocalStorage.setVal("currentMissionTypeA", GetMissionTempleteIdx(missionsCurrent[0].type));
-        LocalStorage.setVal("currentMissionTypeB", GetMissionTempleteIdx(missionsCurrent[1].type));
-        LocalStorage.setVal("currentMissionTypeC", GetMissionTempleteIdx(missionsCurrent[2].type));
+        LocalStorage.setVal("currentMissionTypeA", GetMissionTemplateIdx(missionsCurrent[0].type));
+        LocalStorage.setVal("currentMissionTypeB", GetMissionTemplateIdx(missionsCurrent[1].type));
+        LocalStorage.setVal("currentMissionTypeC", GetMissionTemplateIdx(missionsCurrent[2].type));
 
         LocalStorage.isCurrentMissionCompletedA = missionsCurrent[0].typeCompleteState == Mission.eSetCompleteType.closed;
         LocalStorage.isCurrentMissionCompletedB = missionsCurrent[1].typeCompleteState == Mission.eSetCompleteType.closed;

@@ -96,8 +96,8 @@ public class UiAdjustableSlider : MonoBehaviour
 	void Update()
 	{
 		if(!mSliderOverride){
-			float mDragTimeDiff=Time.time - mDragLastTime;
-			if(!mDragIsDown && (mDragTimeDiff) <= 0.2f && mDragLastTime!=0){
+			float dragTimeDiff=Time.time - mDragLastTime;
+			if(!mDragIsDown && (dragTimeDiff) <= 0.2f && mDragLastTime!=0){
 				mDragIsDown=true;
 
 				panel.gameObject.GetComponent<UIDraggablePanel>().enabled = false;
@@ -107,7 +107,7 @@ public class UiAdjustableSlider : MonoBehaviour
 
 
 
-			}else if(mDragIsDown && mDragTimeDiff >= 0.7f && mDragLastTime!=0){
+			}else if(mDragIsDown && dragTimeDiff >= 0.7f && mDragLastTime!=0){
 				mDragIsDown=false;
 				panel.gameObject.GetComponent<UIDraggablePanel>().enabled = true;
 

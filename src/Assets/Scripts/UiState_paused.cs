@@ -43,11 +43,10 @@ public class UiState_paused : UiState
 		var consumeables = Shop.vehicleConfig.GetItems(ShopItem.eType.consumable);
 
 		
-		int countT= Shop.vehicleConfig.GetItemsActive(ShopItem.eType.consumable).Count;
-		int[] aSels=new int[countT];
+		int countActive= Shop.vehicleConfig.GetItemsActive(ShopItem.eType.consumable).Count;
+		int[] aSels=new int[countActive];
 
 		int index=0, i;
-		index = 0;
 		for(i=0; i < consumeables.Count; i++){
 			ShopItem item=consumeables[i];
 			

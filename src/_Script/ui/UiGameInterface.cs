@@ -233,7 +233,6 @@ public class UiGameInterface
 
 		int c = 0;
 		int nr = 0;
-		c = 0;
         for (; nr < l.Count; nr++)
 		{
         ShopItem su = l[nr];
@@ -249,8 +248,7 @@ public class UiGameInterface
 		LocalStorage.distanceBest = mCache_LocalStorageDistanceBest;
 
 		// disable consumables
-		System.Collections.Generic.List<ShopVehicleConfig> l2 = Shop.items_vehicleConfigs;
-		foreach (ShopVehicleConfig sv in l2)
+		foreach (ShopVehicleConfig sv in Shop.items_vehicleConfigs)
 		{
 			System.Collections.Generic.List<ShopItem> s = sv.GetItems(ShopItem.eType.consumable);
 			foreach (ShopItem si in s)

@@ -50,18 +50,18 @@ public class UiFxCoinTravel : MonoBehaviour
 	}
 
 	// the first template is for a single coin
-	public string GetTextTweenString (string tmplateOne, string tmplate, int value)
+	public string GetTextTweenString (string templateOne, string template, int value)
 	{
-		return (value == 1 ? tmplateOne : tmplate).Replace("#", Translate.FormatNumber(value));
+		return (value == 1 ? templateOne : template).Replace("#", Translate.FormatNumber(value));
 	}
 
-	public void FxTextTween (UILabel txt, string tmplateOne, string tmplate, int from, int to)
+	public void FxTextTween (UILabel txt, string templateOne, string template, int from, int to)
 	{
 		// a newer count on the label stops this one
-		StartCoroutine(ITextTween(++textTweenNr, txt, tmplateOne, tmplate, from, to));
+		StartCoroutine(ITextTween(++textTweenNr, txt, templateOne, template, from, to));
 	}
 
-	IEnumerator ITextTween (int nr, UILabel txt, string tmplateOne, string tmplate, int from, int to)
+	IEnumerator ITextTween (int nr, UILabel txt, string templateOne, string template, int from, int to)
 	{
 		// counts as the coins come in, over GetTimeTotalForAmount
 		float tTotal = GetTimeTotalForAmount(to - from);
@@ -70,7 +70,7 @@ public class UiFxCoinTravel : MonoBehaviour
 		while (nr == textTweenNr)
 		{
 			float p = tTotal > 0 ? Mathf.Clamp01((Time.realtimeSinceStartup - tStart) / tTotal) : 1f;
-			txt.text = GetTextTweenString(tmplateOne, tmplate, from + Mathf.RoundToInt((to - from) * p));
+			txt.text = GetTextTweenString(templateOne, template, from + Mathf.RoundToInt((to - from) * p));
 
 			if (p == 1f)
 			{

@@ -218,8 +218,8 @@ public class UiState_game : UiState {
 	}
 
 	void OnTempResolveMission(params object[] args) {
-		int misisonNum = (int) args[0]; 
-		Missions.missionsCurrent[misisonNum].SetComplete(Mission.eSetCompleteType.resolved);
+		int missionNum = (int) args[0]; 
+		Missions.missionsCurrent[missionNum].SetComplete(Mission.eSetCompleteType.resolved);
 	}
 
 	void OnTempGameOver(params object[] args) {

@@ -204,7 +204,7 @@ public class UiState_gameOver : UiState {
 
 		coinsStunts = numStuntCoins;
 
-		stepsCustom = Math.Min( (int)Mathf.Floor(numStunts), 8);
+		stepsCustom = Math.Min( numStunts, 8);
 		StartCoroutine(ICountCoinFieldUp(stepsCustom, 0.05f, txtStunts, "#", 0, numStunts, false));
 
 		CountCoinFieldUp(txtCoinValues[1], "#", 0, coinsStunts, false);
@@ -263,20 +263,20 @@ public class UiState_gameOver : UiState {
 
 	}
 	
-	float CountCoinFieldUp(UILabel txt, string tmplate, int startVal, int endVal, bool playSoundSteps = true) {
+	float CountCoinFieldUp(UILabel txt, string template, int startVal, int endVal, bool playSoundSteps = true) {
 		
 		int steps = mCoinFx.getSpriteCount(endVal-startVal);
 		
 		steps = (startVal == endVal) ? 0 : steps;
 		float tStep = UiFxCoinTravel.tStep * 0.25f;
 		
-		StartCoroutine(ICountCoinFieldUp(steps, tStep, txt, tmplate, startVal, endVal, playSoundSteps));
+		StartCoroutine(ICountCoinFieldUp(steps, tStep, txt, template, startVal, endVal, playSoundSteps));
 		
 		return tStep * steps;
 		
 	}
 	
-	IEnumerator ICountCoinFieldUp(int steps, float tStep, UILabel txt, string tmplate, int startVal, int endVal, bool playSoundSteps) {
+	IEnumerator ICountCoinFieldUp(int steps, float tStep, UILabel txt, string template, int startVal, int endVal, bool playSoundSteps) {
 		
 		float A = startVal;
 		float B = endVal;
@@ -284,7 +284,7 @@ public class UiState_gameOver : UiState {
 		
 		for(int i = 0; i < steps; ++i) {
 			float v = Mathf.Ceil( A + ((i+1)/(float)steps) * range );
-			txt.text = tmplate.Replace("#", Translate.FormatNumber( (int) (Mathf.Floor(v)) ));
+			txt.text = template.Replace("#", Translate.FormatNumber( (int) (Mathf.Floor(v)) ));
 			
 			if (playSoundSteps) {
 				Sfx.Play(soundCoin);
@@ -293,7 +293,7 @@ public class UiState_gameOver : UiState {
 			yield return StartCoroutine(CoroutineTools.WaitForRealSeconds(tStep));
 		}
 		
-		txt.text = tmplate.Replace("#", Translate.FormatNumber(endVal));
+		txt.text = template.Replace("#", Translate.FormatNumber(endVal));
 		
 		yield return StartCoroutine(CoroutineTools.WaitForRealSeconds(0));
 		

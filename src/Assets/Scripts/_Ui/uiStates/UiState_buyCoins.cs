@@ -31,8 +31,7 @@ public class UiState_buyCoins : UiState
 		float hA = w*(h/hx);
 		Transform objMask = transform.Find("Mask");
 		UIPanel sMask = objMask.GetComponent<UIPanel>();
-		Vector4 sMask2 = new Vector4(sMask.clipRange.x,sMask.clipRange.y,hA,sMask.clipRange.w);
-		sMask.clipRange = sMask2;
+		sMask.clipRange = new Vector4(sMask.clipRange.x,sMask.clipRange.y,hA,sMask.clipRange.w);
 		
 		EtceteraAndroidManager.alertButtonClickedEvent -= OnAlertButtonClicked;
 		EtceteraAndroidManager.alertButtonClickedEvent += OnAlertButtonClicked;

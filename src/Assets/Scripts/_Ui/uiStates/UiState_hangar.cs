@@ -38,9 +38,9 @@ public class UiState_hangar : UiState
         this.AddEvent("btnGetCoins", UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.Goto), UiManager.eStates.stateBuyCoins);
         this.transform.Find("_BL/sliderPC").gameObject.SetActive(false);
 
-        this.AddEvent("btnTabA", UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.ShowTab), (ShopItem.eType) ShopItem.eType.consumable);
-        this.AddEvent("btnTabB", UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.ShowTab), (ShopItem.eType) ShopItem.eType.upgrade);
-        this.AddEvent("btnTabC", UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.ShowTab), (ShopItem.eType) ShopItem.eType.vehicle);
+        this.AddEvent("btnTabA", UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.ShowTab), ShopItem.eType.consumable);
+        this.AddEvent("btnTabB", UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.ShowTab), ShopItem.eType.upgrade);
+        this.AddEvent("btnTabC", UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.ShowTab), ShopItem.eType.vehicle);
 
         this.AddEvent(UiManager.GetDialog("DialogNotEnough").GetButtonById("btnGetCoins"), UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.Goto), UiManager.eStates.stateBuyCoins);
         this.AddEvent(UiManager.GetDialog("DialogNotEnough").GetButtonById("btnCancel"), UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.OnDialogClose));
@@ -64,12 +64,12 @@ public class UiState_hangar : UiState
         this.fxTitle = this.transform.Find("_TL/_title").GetComponent<UiFxTitleMessage>();
 
         // set UnityGUI panel Datum Settings
-        float manualWidth = UIRoot.list[0].manualHeight;
+        float manualHeight = UIRoot.list[0].manualHeight;
         
         
         float w = Screen.width;
         float h = Screen.height;
-        float realWidth = w * (manualWidth / h);
+        float realWidth = w * (manualHeight / h);
 
         // get NGUI Clip UI Panel
         UIPanel nguiClip = this.transform.Find("Mask").GetComponent<UIPanel>();
@@ -135,7 +135,7 @@ public class UiState_hangar : UiState
 
         yield return StartCoroutine(CoroutineTools.WaitForRealSeconds(0.25f));
 
-        List<ShopItem> alLItems = Shop.vehicleConfig.GetItems( ShopItem.eType.consumable );
+        List<ShopItem> allItems = Shop.vehicleConfig.GetItems( ShopItem.eType.consumable );
         int[] listLastBought    = LocalStorage.lastSelectedConsumeables;
 
         Debug.Log("LAST ITEMS BOUGHT: " + listLastBought.Length + " x ");
@@ -145,7 +145,7 @@ public class UiState_hangar : UiState
         for (var i = 0; i < listLastBought.Length; i++) {
             int idx = listLastBought[i];
 
-            ShopItem sItem = alLItems[idx];
+            ShopItem sItem = allItems[idx];
 
             Debug.Log("... Rebuy " + sItem.name);
 
@@ -209,7 +209,7 @@ public class UiState_hangar : UiState
 
 
     private void RebuyLastItemsConfirm() {
-        List<ShopItem> alLItems = Shop.vehicleConfig.GetItems( ShopItem.eType.consumable );
+        List<ShopItem> allItems = Shop.vehicleConfig.GetItems( ShopItem.eType.consumable );
         int[] listLastBought    = LocalStorage.lastSelectedConsumeables;
 
         if (listLastBought.Length > 0) {
@@ -220,7 +220,7 @@ public class UiState_hangar : UiState
             for (var i = 0; i < listLastBought.Length; i++) {
                 int idx = listLastBought[i];
 
-                ShopItem sItem = alLItems[idx];
+                ShopItem sItem = allItems[idx];
 
                 Debug.Log("... Rebuy " + sItem.name);
 
@@ -981,8 +981,8 @@ public class UiState_hangar : UiState
             int coinPrice = confirm_sItem.coinCosts[confirm_sItem.buyLevel + 1];
             
             // for refreshing - doesnt update
-            string ssss = "Mask/Grid/" + this.confirm_goId;
-            Transform g = this.transform.Find(ssss);
+            string itemPath = "Mask/Grid/" + this.confirm_goId;
+            Transform g = this.transform.Find(itemPath);
 
             if (g != null) {
                 GameObject go = g.gameObject;

@@ -52,15 +52,15 @@ public class UiState_levelSelect : UiState
 
 
 		// show special coins earned
-		bool[] star = LocalStorage.coinsSpecial;
-		int special = 0;
-		for (int i = 0; i < star.Length; i ++) {
-			if (star[i]) special++;
+		bool[] lsaCoins = LocalStorage.coinsSpecial;
+		int lsaCoinsEarned = 0;
+		for (int i = 0; i < lsaCoins.Length; i ++) {
+			if (lsaCoins[i]) lsaCoinsEarned++;
 		}
-		transform.Find("_TL/txtLsaCoins").GetComponent<UILabel>().text = special.ToString() + "/9";
-		transform.Find("_TL/txtLsaCoins").gameObject.SetActive(special != 0);
-		transform.Find("_TL/sprLsaCoinBig").gameObject.SetActive(special != 0);
-		transform.Find("_TL/txtLsaCoinsLabel").gameObject.SetActive(special != 0);
+		transform.Find("_TL/txtLsaCoins").GetComponent<UILabel>().text = lsaCoinsEarned.ToString() + "/9";
+		transform.Find("_TL/txtLsaCoins").gameObject.SetActive(lsaCoinsEarned != 0);
+		transform.Find("_TL/sprLsaCoinBig").gameObject.SetActive(lsaCoinsEarned != 0);
+		transform.Find("_TL/txtLsaCoinsLabel").gameObject.SetActive(lsaCoinsEarned != 0);
 		
 	 	InitLevelSelect();
 
