@@ -32,23 +32,23 @@ public class UiState_hangar : UiState
     public override void Init()
     {
         // wire buttons
-        this.AddEvent("btnBack", UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.GotoHome));
-        this.AddEvent("btnSelectZone", UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.Goto), UiManager.eStates.stateLevelSelect);
-        this.AddEvent("btnStart", UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.StartGame));
-        this.AddEvent("btnGetCoins", UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.Goto), UiManager.eStates.stateBuyCoins);
+        this.AddEvent("btnBack", UiButtonEventLink.eTypes.onClick, GotoHome);
+        this.AddEvent("btnSelectZone", UiButtonEventLink.eTypes.onClick, Goto, UiManager.eStates.stateLevelSelect);
+        this.AddEvent("btnStart", UiButtonEventLink.eTypes.onClick, StartGame);
+        this.AddEvent("btnGetCoins", UiButtonEventLink.eTypes.onClick, Goto, UiManager.eStates.stateBuyCoins);
         this.transform.Find("_BL/sliderPC").gameObject.SetActive(false);
 
-        this.AddEvent("btnTabA", UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.ShowTab), ShopItem.eType.consumable);
-        this.AddEvent("btnTabB", UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.ShowTab), ShopItem.eType.upgrade);
-        this.AddEvent("btnTabC", UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.ShowTab), ShopItem.eType.vehicle);
+        this.AddEvent("btnTabA", UiButtonEventLink.eTypes.onClick, ShowTab, ShopItem.eType.consumable);
+        this.AddEvent("btnTabB", UiButtonEventLink.eTypes.onClick, ShowTab, ShopItem.eType.upgrade);
+        this.AddEvent("btnTabC", UiButtonEventLink.eTypes.onClick, ShowTab, ShopItem.eType.vehicle);
 
-        this.AddEvent(UiManager.GetDialog("DialogNotEnough").GetButtonById("btnGetCoins"), UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.Goto), UiManager.eStates.stateBuyCoins);
-        this.AddEvent(UiManager.GetDialog("DialogNotEnough").GetButtonById("btnCancel"), UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.OnDialogClose));
-        this.AddEvent(UiManager.GetDialog("DialogNotEnoughPc").GetButtonById("btnWinCoins"), UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.Goto), UiManager.eStates.stateLucky);
-        this.AddEvent(UiManager.GetDialog("DialogNotEnoughPc").GetButtonById("btnCancel"), UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.OnDialogClose));
-        this.AddEvent(UiManager.GetDialog("DialogLocked").GetButtonById("btnOk"), UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.OnDialogClose));
-        this.AddEvent(UiManager.GetDialog("DialogConfirmBuy").GetButtonById("btnDialogConfirmBuyBuy"), UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.OnClickConfirmPurchase));
-        this.AddEvent(UiManager.GetDialog("DialogConfirmBuy").GetButtonById("btnDialogConfirmBuyCancel"), UiButtonEventLink.eTypes.onClick, new UiButtonEventLink.dOnEvent(this.OnDialogClose));
+        this.AddEvent(UiManager.GetDialog("DialogNotEnough").GetButtonById("btnGetCoins"), UiButtonEventLink.eTypes.onClick, Goto, UiManager.eStates.stateBuyCoins);
+        this.AddEvent(UiManager.GetDialog("DialogNotEnough").GetButtonById("btnCancel"), UiButtonEventLink.eTypes.onClick, OnDialogClose);
+        this.AddEvent(UiManager.GetDialog("DialogNotEnoughPc").GetButtonById("btnWinCoins"), UiButtonEventLink.eTypes.onClick, Goto, UiManager.eStates.stateLucky);
+        this.AddEvent(UiManager.GetDialog("DialogNotEnoughPc").GetButtonById("btnCancel"), UiButtonEventLink.eTypes.onClick, OnDialogClose);
+        this.AddEvent(UiManager.GetDialog("DialogLocked").GetButtonById("btnOk"), UiButtonEventLink.eTypes.onClick, OnDialogClose);
+        this.AddEvent(UiManager.GetDialog("DialogConfirmBuy").GetButtonById("btnDialogConfirmBuyBuy"), UiButtonEventLink.eTypes.onClick, OnClickConfirmPurchase);
+        this.AddEvent(UiManager.GetDialog("DialogConfirmBuy").GetButtonById("btnDialogConfirmBuyCancel"), UiButtonEventLink.eTypes.onClick, OnDialogClose);
 
         // File coin fx
         this.mCoinFx = this.GetComponentInChildren<UiFxCoinTravel>();
